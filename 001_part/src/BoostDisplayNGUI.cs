@@ -1,0 +1,55 @@
+using UnityEngine;
+
+[AddComponentMenu("Game/GUI/Boost Display(NGUI)")]
+public class BoostDisplayNGUI : MonoBehaviour {
+	public Digit[] digits = new Digit[2];
+	
+	public double boostf;
+	int boostDisplay;
+	
+	public double waitTime = 5.0;
+	
+	public ParticleSystem boostEffect;
+	
+	// Use this for initialization
+	void Start () {
+		
+		boostEffect.startColor = new Color (0, 0, 0, 0);
+		
+	}
+	
+	void Update () {
+		if (waitTime > 0) {
+			waitTime -= Time.deltaTime;
+			return;
+		}
+		
+		// The target value is 10 per boost level plus 10, counted up at 10 per second.
+		int bs = (int) (10 + 10 * GameManager.Instance.boost);
+		boostf += 10.0f * Time.deltaTime;
+		int bst = (int) boostf;
+			
+		if (bst >= bs) {
+			bst = bs;
+			boostf = bs;
+		}
+		
+		// Two digits can show at most 99.
+		if (bst >= 100) bst = 99;
+		
+		
+		if (boostDisplay != bst) {
+			boostDisplay = bst;
+			
+			int d1 = bst / 10;
+			int d2 = bst - d1 * 10;
+			
+			digits[0].SetDigit (d2);
+			digits[1].SetDigit (d1);
+			
+			// The colour shifts from pink at boost 0 to blue at boost 10.
+			boostEffect.startColor = Color.Lerp (new Color (1.0f, 0.5f, 0.5f, 1.0f), new Color (0.0f, 0.3f, 1.0f, 1.0f), (float) (0.1f * GameManager.Instance.boost) );
+		}
+		
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+
+[RequireComponent(typeof(Renderer))]
+[AddComponentMenu("Game/GUI/Language Material Texture Change")]
+[Serializable]
+public class LangChangeMaterialTexture : MonoBehaviour
+{
+    public Texture2D[] langTexture;
+
+    public LangChangeMaterialTexture()
+    {
+    }
+
+    /// <summary>
+    /// Runs in Awake; a language index at or past langTexture's end keeps the material's texture as
+    /// it is.
+    /// </summary>
+    public virtual void Awake()
+    {
+        int @int = PlayerPrefs.GetInt("Language", 0);
+        if (@int < langTexture.Length) {
+            renderer.material.mainTexture = langTexture[@int];
+        }
+    }
+
+    public virtual void Main()
+    {
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+[System.Serializable]
+public class ObjectActivaterRandom : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.GameObject[] objects;
+	public System.String[] conditions;
+	public System.Boolean recursive;
+
+	public virtual void Start()
+	{
+		var index = ((System.Int32)(UnityEngine.Random.value * objects.Length));
+		while (((conditions.Length > index) && (UnityEngine.PlayerPrefs.GetInt(conditions[index], -1) < 0)))
+		{
+			index = ((System.Int32)(UnityEngine.Random.value * objects.Length));
+			if ((index >= objects.Length))
+			{
+				index = (objects.Length - 1);
+			}
+		}
+		var i = 0;
+		while (i < objects.Length)
+		{
+			if ((i == index))
+			{
+				if ((!recursive))
+				{
+					objects[i].active = true;
+				}
+				else
+				{
+					objects[i].SetActiveRecursively(true);
+				}
+			}
+			else if ((!recursive))
+			{
+				objects[i].active = false;
+			}
+			else
+			{
+				objects[i].SetActiveRecursively(false);
+			}
+			i++;
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[System.Serializable]
+[AddComponentMenu("Game/Level/Preloader")]
+public class Preloader : MonoBehaviour
+{
+	public Vector3 preloadPosition = new Vector3(0,0,-1000);
+	GameObject[] preload;
+	List<GameObject> intances = new List<GameObject>();
+	
+	public void Awake () {
+	
+	}
+	
+	/// <summary>
+	/// Destroys the instances recorded in the list.
+	/// </summary>
+	public void OnEnable () {
+		foreach(GameObject obj in intances)
+		{
+			Destroy(obj);
+		}
+	}
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+[AddComponentMenu("Game/GUI/Score Add(NGUI)")]
+public class ScoreAddNGUI : MonoBehaviour
+{
+    public Digit[] digits;
+
+    public double livingTime;
+
+    public ScoreAddNGUI()
+    {
+        digits = new Digit[4];
+        livingTime = 2L;
+    }
+
+    /// <summary>
+    /// All four digits start hidden; DisplayScore shows only as many as the value needs.
+    /// </summary>
+    public virtual void Start()
+    {
+        for (int i = 0; i < 4; i++) {
+            digits[i].gameObject.SetActiveRecursively(false);
+        }
+    }
+
+    public virtual IEnumerator DisplayScore(int score)
+    {
+        // Four digit images, so gains are capped at 9999.
+        if (score >= 10000) {
+            score = 9999;
+        }
+
+        // Counts the powers of ten 1, 10, 100, 1000 not above score: 250 gives 3, and 0 gives
+        // none, so nothing is shown.
+        int num = 0;
+        int num2 = 0;
+        while (num2 < 4) {
+            if (score < Mathf.Pow(10, num2)) {
+                break;
+            }
+
+            num++;
+            num2++;
+        }
+
+        int[] array = new int[4];
+        array[3] = (int)(score / 1000);
+        array[2] = (int)((score - array[3] * 1000) / 100);
+        array[1] = (int)((score - array[3] * 1000 - array[2] * 100) / 10);
+        array[0] =
+            (int)(score - array[3] * 1000 - array[2] * 100 - array[1] * 10);
+        int i = 0;
+        // Each digit is activated, set a frame later, then tweened to transparent over livingTime;
+        // the board destroys itself after livingTime.
+        while (i < num) {
+            digits[i].gameObject.active = true;
+            yield return null;
+            digits[i].SetDigit(array[i]);
+            yield return null;
+            TweenColor.Begin(digits[i].gameObject,
+                (float)livingTime,
+                new Color(1, 1, 1, 0));
+            i++;
+        }
+
+        UnityEngine.Object.Destroy(gameObject, (float)livingTime);
+    }
+
+    /// <summary>
+    /// Rises 80 local units per second for its whole life.
+    /// </summary>
+    public virtual void Update()
+    {
+        float num = 80 * Time.deltaTime;
+        float num2 = transform.localPosition.y + num;
+        var vector = transform.localPosition;
+        vector.y = num2;
+        transform.localPosition = vector;
+    }
+
+    public virtual void Main()
+    {
+    }
+}
