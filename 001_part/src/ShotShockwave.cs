@@ -14,9 +14,17 @@ public class ShotShockwave : MonoBehaviour
 	public float damageRate = 1.0f;
 
 	public virtual void Start() {
+		audio.Play();
+		colorfrom = renderer.material.color;
+		transform.localScale = Vector3.zero;
 	}
 	
 	public virtual void Update() {
+		// The spread so far is the time so far: maxSpread is reached after livingTime.
+		float t = Mathf.Clamp01(transform.localScale.x / (float)maxSpread + Time.deltaTime / (float)livingTime);
+		transform.localScale = Vector3.one * (t * (float)maxSpread);
+		renderer.material.color = Color.Lerp(colorfrom, colorto, t);
+		if (t >= 1) Destroy(gameObject);
 	}
 	
 	public virtual void SetDamageRate(double rate) {

@@ -226,7 +226,7 @@ public class TouchPadMenuAssemble : UnityEngine.MonoBehaviour {
             }
 
             // Emission is ten times the skin's rate: a rate of 0.5 gives 5.
-            regenerationParticle.emissionRate = (skin.regenerationRate * 10);
+            regenerationParticle.emissionRate = (float)(skin.regenerationRate * 10);
         }
 
     public virtual void Disable() {

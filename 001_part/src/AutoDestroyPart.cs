@@ -1,0 +1,7 @@
+// The field of the partial AutoDestroy (003_part/src/AutoDestroy.cs).
+using UnityEngine;
+
+public partial class AutoDestroy : MonoBehaviour
+{
+	public double liveTime;
+}
