@@ -34,8 +34,9 @@ namespace UnityEngine
             });
         }
 
-        // Escapes as the engine does: unreserved characters stay, spaces become '+', the rest %XX of their UTF-8 bytes.
+        // Escapes as the engine does: spaces become '+', printable ASCII stays but for the engine's forbidden
+        // characters, which with control and non-ASCII bytes become %xx of their UTF-8 bytes.
         public static string EscapeURL(string s) => string.Concat(System.Text.Encoding.UTF8.GetBytes(s).Select(b =>
-            b == ' ' ? "+" : char.IsAsciiLetterOrDigit((char)b) || "-_.".Contains((char)b) ? ((char)b).ToString() : "%" + b.ToString("x2")));
+            b == ' ' ? "+" : b > 32 && b < 127 && !"@&;:<>=?\"'/\\!#%+$,{}|^[]`".Contains((char)b) ? ((char)b).ToString() : "%" + b.ToString("x2")));
     }
 }
