@@ -38,7 +38,8 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type)
         {
-            var found = Engine.Scene.Where(g => g.active).SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToList();
+            var found = type == typeof(GameObject) ? Engine.Scene.Where(g => g.active && !g.destroyed).ToList<Object>()
+                : Engine.Scene.Where(g => g.active).SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToList<Object>();
             var arr = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
             return (Object[])arr;

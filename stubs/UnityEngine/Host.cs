@@ -62,7 +62,13 @@ namespace UnityEngine
     {
         public static int width { get; set; }
         public static int height { get; set; }
-        public static ScreenOrientation orientation { get; set; }
+        static ScreenOrientation turned;
+        // Turning to or from landscape swaps the screen's sides, as the device's screen does.
+        public static ScreenOrientation orientation
+        {
+            get => turned;
+            set { turned = value; if (value is > ScreenOrientation.Unknown and < ScreenOrientation.AutoRotation && value >= ScreenOrientation.LandscapeLeft != width > height) (width, height) = (height, width); }
+        }
         internal static void Reset() { width = 640; height = 960; orientation = ScreenOrientation.Portrait; }
     }
 
