@@ -150,6 +150,7 @@ public class BossFControl : MonoBehaviour
 		material.SetColor("_BaseColor", defaultColor);
 		GameObject exp;
 		exp = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Explosion15(final)"), eye.transform.position, Quaternion.identity);
+		common.Defeated();
 		// Halts the turn and drift tweens so the body stays in place during the ending.
 		iTween.Stop(gameObject);
 		// The ending lasts 8 s before activation100 and 7 s more before the object hides and
