@@ -10,6 +10,11 @@ public class GarbageCollectManager : MonoBehaviour {
 	private float gcTime = 0f;
 
 	public virtual void Update () {
+		gcTime += Time.deltaTime;
+		if (gcTime >= gcTimeSpan) {
+			GC.Collect();
+			gcTime = 0f;
+		}
 	}
 
 	public virtual void Main () {

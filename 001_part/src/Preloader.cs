@@ -10,7 +10,9 @@ public class Preloader : MonoBehaviour
 	List<GameObject> intances = new List<GameObject>();
 	
 	public void Awake () {
-	
+		preload = System.Array.ConvertAll(Resources.LoadAll("Preload", typeof(GameObject)), o => (GameObject)o);
+		foreach(GameObject obj in preload)
+			intances.Add((GameObject)Instantiate(obj, preloadPosition, Quaternion.identity));
 	}
 	
 	/// <summary>

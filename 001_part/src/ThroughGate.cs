@@ -9,7 +9,6 @@ public class ThroughGate : MonoBehaviour
 {
 	public double speed;
 	public double appearZ;
-	public GameObject supportCharacter;
 
 	public ThroughGate()
 	{
@@ -19,7 +18,8 @@ public class ThroughGate : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (supportCharacter) supportCharacter.SendMessage("NotifyPreGate", this, SendMessageOptions.DontRequireReceiver);
+		SupportCharacterControllTutorial ally = (SupportCharacterControllTutorial)FindObjectOfType(typeof(SupportCharacterControllTutorial));
+		if (ally) ally.NotifyPreGate(this);
 	}
 
 	public virtual void Update()

@@ -16,10 +16,14 @@ public class AdViewer : MonoBehaviour {
 
 
     void Awake () {
+        AdMobTestActivityClass = AndroidJNI.FindClass("AdMobTestActivity");
+        ptr_enableAd = (int)AndroidJNI.GetStaticMethodID(AdMobTestActivityClass, "enableAd", "()V");
+        ptr_disableAd = (int)AndroidJNI.GetStaticMethodID(AdMobTestActivityClass, "disableAd", "()V");
     }
 
 
     void Start() {
+        StartCoroutine(WaitAndStart(delay));
     }
 
     /// <summary>
@@ -29,6 +33,7 @@ public class AdViewer : MonoBehaviour {
     private IEnumerator WaitAndStart(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
+        AndroidJNI.CallStaticVoidMethod(AdMobTestActivityClass, (System.IntPtr)ptr_enableAd, new jvalue[0]);
     }
 
 
@@ -39,5 +44,6 @@ public class AdViewer : MonoBehaviour {
 	
 	void OnDestroy()
 	{
+		AndroidJNI.CallStaticVoidMethod(AdMobTestActivityClass, (System.IntPtr)ptr_disableAd, new jvalue[0]);
 	}
 }

@@ -73,12 +73,14 @@ namespace UnityEngine
         public int layer;
         public float speed = 1f, time, length = 1f, weight;
         public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
+        internal AnimationState Copy() => (AnimationState)MemberwiseClone();
     }
 
     public class Animation : Behaviour, System.Collections.IEnumerable
     {
         public System.Collections.IEnumerator GetEnumerator() => states.Values.ToList().GetEnumerator();
-        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        // Not readonly: Instantiate gives the copy its own copies of the clips' states.
+        Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public WrapMode wrapMode;
         public string playing;
         float startedAt;

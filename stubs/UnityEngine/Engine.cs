@@ -31,6 +31,7 @@ namespace UnityEngine
             Resources.Reset();
             Application.Reset();
             Physics.Reset();
+            AndroidJNI.Reset();
             AudioListener.volume = 1f;
             Random.seed = 0;
             Screen.Reset();
@@ -212,9 +213,9 @@ namespace UnityEngine
             var map = new Dictionary<object, object>();
             var copy = CopyTree(srcGo, null, map);
             copy.name = srcGo.name + "(Clone)";
-            if (position.HasValue) { copy.transform.position = position.Value; copy.transform.rotation = rotation.Value; }
             foreach (var pair in map.ToList())
                 if (pair.Key is Component src) CopyFields(src, (Component)pair.Value, map);
+            if (position.HasValue) { copy.transform.position = position.Value; copy.transform.rotation = rotation.Value; }
             Awaken(copy);
             return original is Component ? (Object)map[original] : copy;
         }
@@ -284,6 +285,7 @@ namespace UnityEngine
                 return copy;
             }
             if (v is Material m) return m.Copy();
+            if (v is Dictionary<string, AnimationState> states) return states.ToDictionary(s => s.Key, s => s.Value.Copy());
             return v;
         }
     }

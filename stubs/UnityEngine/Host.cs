@@ -146,6 +146,7 @@ namespace UnityEngine
             return blank;
         }
         public static Object[] LoadAll(string path) => assets.Where(kv => kv.Key.StartsWith(path + "/")).Select(kv => kv.Value).ToArray();
+        public static Object[] LoadAll(string path, Type type) => LoadAll(path).Where(type.IsInstanceOfType).ToArray();
     }
 
     public static class Debug
