@@ -50,7 +50,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool asset, keep, awake;
+        internal bool asset, keep;
         bool activeSelf = true;
         public string tag = "Untagged";
         public int layer;
@@ -63,7 +63,6 @@ namespace UnityEngine
             asset = asAsset;
             AddComponent(typeof(Transform));
             if (!asset) Engine.Scene.Add(this);
-            awake = !asset;
         }
 
         public Transform transform => (Transform)components[0];
@@ -89,7 +88,7 @@ namespace UnityEngine
                 if (asset) return;
                 if (value)
                 {
-                    if (!awake) { awake = true; foreach (var b in Behaviours()) Engine.Call(b, "Awake"); }
+                    foreach (var b in Behaviours()) Engine.Wake(b);
                     foreach (var b in Behaviours()) if (b.enabled && activeSelf) Engine.Call(b, "OnEnable");
                 }
                 else
@@ -114,10 +113,11 @@ namespace UnityEngine
                 if (GetComponent(r.type) == null) AddComponent(r.type);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            Engine.InitSerialized(c);
             components.Add(c);
-            if (c is MonoBehaviour b && !asset && awake && active)
+            if (c is MonoBehaviour b && !asset && active)
             {
-                Engine.Call(b, "Awake");
+                Engine.Wake(b);
                 if (b.enabled && active && !b.destroyed) Engine.Call(b, "OnEnable");
             }
             return c;
@@ -236,7 +236,7 @@ namespace UnityEngine
             {
                 if (isEnabled == value) return;
                 isEnabled = value;
-                if (this is MonoBehaviour b && gameObject.active && gameObject.awake && !gameObject.asset && !destroyed)
+                if (this is MonoBehaviour b && gameObject.active && b.awoken && !gameObject.asset && !destroyed)
                     Engine.Call(b, value ? "OnEnable" : "OnDisable");
             }
         }
@@ -300,7 +300,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool started;
+        internal bool started, awoken;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);

@@ -34,6 +34,7 @@ namespace UnityEngine
             AndroidJNI.Reset();
             AudioListener.volume = 1f;
             Random.seed = 0;
+            Debug.messages.Clear();
             Screen.Reset();
             PlayerPrefs.Open(prefsFile ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "playerprefs-" + Guid.NewGuid().ToString("N") + ".txt"));
         }
@@ -167,6 +168,13 @@ namespace UnityEngine
             return methods[(type, name, args)] = m;
         }
 
+        internal static void Wake(MonoBehaviour b)
+        {
+            if (b.awoken) return;
+            b.awoken = true;
+            Call(b, "Awake");
+        }
+
         internal static bool Call(MonoBehaviour b, string name, object arg = null, bool withArg = false)
         {
             var m = FindMethod(b.GetType(), name, withArg ? 1 : 0);
@@ -189,7 +197,7 @@ namespace UnityEngine
 
         internal static bool Send(GameObject go, string name, object value)
         {
-            if (go.destroyed || go.asset) return false;
+            if (go.destroyed || go.asset || !go.active) return false;
             bool any = false;
             foreach (var b in go.Behaviours())
                 if (!b.destroyed) any |= Call(b, name, value, value != null);
@@ -223,7 +231,6 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map)
         {
             var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
-            go.awake = false;
             go.SetActiveFlag(src.active);
             map[src] = go;
             map[src.transform] = go.transform;
@@ -243,8 +250,7 @@ namespace UnityEngine
         {
             if (go.active)
             {
-                go.awake = true;
-                foreach (var b in go.Behaviours()) Call(b, "Awake");
+                foreach (var b in go.Behaviours()) Wake(b);
                 foreach (var b in go.Behaviours()) if (b.enabled && go.active) Call(b, "OnEnable");
             }
             foreach (var child in go.transform.Children().ToList()) Awaken(child.gameObject);
@@ -261,10 +267,19 @@ namespace UnityEngine
                 {
                     if (x.IsInitOnly || x.IsNotSerialized && !engineType || x.FieldType == typeof(GameObject) && x.Name.Contains("gameObject")) continue;
                     bool own = t.Assembly == typeof(Engine).Assembly;
-                    if (own ? x.Name == "destroyed" || x.Name == "started" || x.Name == "coroutines" : !(x.IsPublic || x.IsDefined(typeof(SerializeField), false))) continue;
+                    if (own ? x.Name == "destroyed" || x.Name == "started" || x.Name == "awoken" || x.Name == "coroutines" : !(x.IsPublic || x.IsDefined(typeof(SerializeField), false))) continue;
                     list.Add(x);
                 }
             return fieldCache[type] = list.ToArray();
+        }
+
+        // As the engine's serializer does: a script's unset strings are "" and its unset arrays empty.
+        internal static void InitSerialized(Component c)
+        {
+            if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(Engine).Assembly) return;
+            foreach (var f in Fields(c.GetType()))
+                if (f.GetValue(c) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray))
+                    f.SetValue(c, f.FieldType == typeof(string) ? "" : Array.CreateInstance(f.FieldType.GetElementType(), 0));
         }
 
         static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
