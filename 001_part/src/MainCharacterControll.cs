@@ -551,7 +551,7 @@ public class MainCharacterControll : MonoBehaviour
 		}
 		else if(type == "BOOST")
 		{
-			int boostBoost = Convert.ToInt32(info["boostValue"]);
+			double boostBoost = Convert.ToDouble(info["boostValue"]);
 			GameManager.Instance.boost += boostBoost;
 			GameObject boostEffect = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Item Boost Effect"),Vector3.zero, Quaternion.identity);
 			boostEffect.transform.parent = boostWingPS.gameObject.transform;

@@ -118,6 +118,7 @@ public class ScoreDisplayNGUI : MonoBehaviour
         basePos.y = -200 - 35 * addBoardList.Count;
         GameObject addB =
             (GameObject)Object.Instantiate(addBoard.gameObject);
+        addB.active = true;
         addB.transform.parent = transform;
         addB.transform.localPosition = basePos;
         addB.transform.localScale = new Vector3(1, 1, 1);
