@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests : GameTest, System.IDisposable
+public class BattleTests : GameTest
 {
     static GameObject Child(GameObject parent, string name, params System.Type[] components)
     {
@@ -104,9 +104,6 @@ public class BattleTests : GameTest, System.IDisposable
         }), new Vector3(0, 0, 30), Quaternion.identity);
         return (player, enemy.GetComponent<EnemyCommon>());
     }
-
-    // Nothing the game ran may have thrown or missed a receiver.
-    public void Dispose() => Assert.Empty(Debug.messages.Where(m => m.StartsWith("Exception") || m.StartsWith("Error")));
 
     // A tap in the middle of the screen, where the enemy is, once the first weapon is ready.
     static void Tap()

@@ -12,7 +12,6 @@ public class BossTests : GameTest
     // area child, a particle child per particle field and a prefab with a Rigidbody per shot field.
     static MonoBehaviour Boss(Type type, string mesh)
     {
-        Debug.messages.Clear();
         var player = Make("Player");
         player.tag = "Player";
         player.transform.position = new Vector3(0, 0, -10);
@@ -66,14 +65,6 @@ public class BossTests : GameTest
 
     static void Hit(GameObject go, double damage) => go.SendMessage("ApplyDamage", new Hashtable { { "damage", damage } });
 
-    static bool Until(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
-        return done();
-    }
-
-    static void NoErrors() => Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception") || m.StartsWith("Error"));
-
     // Each boss appears, then its action loop fires; one hit of its hp (twice, the second after 0 hp)
     // defeats it once: its score is added, it stops attacking and hides (BossF then loads its ending).
     [Theory]
@@ -102,7 +93,6 @@ public class BossTests : GameTest
         Assert.False(go.active);
         Assert.True(Shots() <= shots);
         Assert.Equal(next, Application.loadedLevelName);
-        NoErrors();
     }
 
     // Boss8 cannot be hurt while its three waves come one after another, each once the last is cleared;
@@ -133,7 +123,6 @@ public class BossTests : GameTest
         Engine.StepSeconds(16);
         Assert.Equal(500, GameManager.Instance.score);
         Assert.False(boss.gameObject.active);
-        NoErrors();
     }
 
     [Theory]
@@ -149,7 +138,6 @@ public class BossTests : GameTest
         Engine.StepSeconds(16);
         Assert.Equal(angry, boss.counter.active);
         Assert.Equal(angry, boss.bladePS.enableEmission);
-        NoErrors();
     }
 
     // Below 75% Boss9 angers, then below 50% regains its full hp, once only.
@@ -165,7 +153,6 @@ public class BossTests : GameTest
         Hit(boss.gameObject, 60);
         Engine.StepSeconds(60);
         Assert.Equal(40, common.hp);
-        NoErrors();
     }
 
     // BossI turns, then fires; it has no hp, and a player's attack touching it only sparks.
@@ -184,7 +171,6 @@ public class BossTests : GameTest
         Engine.Step(2);
         var spark = (GlobalParticleSystem)Object.FindObjectOfType(typeof(GlobalParticleSystem));
         Assert.Equal(spark.emitNumber, spark.particleSystem.particleCount);
-        NoErrors();
     }
 
     [Fact]

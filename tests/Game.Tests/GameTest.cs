@@ -5,9 +5,12 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts from a fresh scene and an empty save, and builds the objects its scene holds.
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected GameTest() => Engine.Reset();
+
+    // Nothing the game ran may have thrown or missed a required receiver: the engine only logs those.
+    public virtual void Dispose() => Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception") || m.StartsWith("Error"));
 
     protected static GameObject Make(string name, params Type[] components)
     {
@@ -17,6 +20,23 @@ public abstract class GameTest
     }
 
     protected static T Make<T>(string name = null) where T : Component => Make(name ?? typeof(T).Name, typeof(T)).GetComponent<T>();
+
+    // A scene object whose fields are set before it wakes, as the scene file gives them.
+    protected static T Placed<T>(Action<T> set, Vector3 position = default) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name) { active = false };
+        go.transform.position = position;
+        var c = go.AddComponent<T>();
+        set(c);
+        go.active = true;
+        return c;
+    }
+
+    protected static bool Until(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
+        return done();
+    }
 
     // A GUITexture button of the given pixel size at a viewport position, and a press of a named button on it.
     protected static GUITexture Button(GameObject go, float x, float y, float size = 100)

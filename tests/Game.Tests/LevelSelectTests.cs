@@ -5,10 +5,6 @@ using Xunit;
 
 public class LevelSelectTests : GameTest
 {
-    // An object as a scene holds it: its fields are set before Awake/OnEnable run (built as a prefab, then instantiated).
-    static T Put<T>(Action<T> set, Vector3 pos = default) where T : Component =>
-        ((GameObject)GameObject.Instantiate(Engine.Prefab(typeof(T).Name, g => set(g.AddComponent<T>())), pos, Quaternion.identity)).GetComponent<T>();
-
     static GameObject[] Objs(int n) => Enumerable.Range(0, n).Select(i => new GameObject("o" + i)).ToArray();
 
     // The map camera 40 units behind the origin, where the level nodes sit.
@@ -53,7 +49,7 @@ public class LevelSelectTests : GameTest
     {
         Cam(typeof(TouchPadMenuLevelSelect));
         var fx = Engine.Prefab("Select Effect");
-        Put<LevelSelector>(s => { s.levelName = "Level1-2"; s.itemBaseLevel = 2; s.selectEffect = fx; s.gameObject.AddComponent<SphereCollider>(); });
+        Placed<LevelSelector>(s => { s.levelName = "Level1-2"; s.itemBaseLevel = 2; s.selectEffect = fx; s.gameObject.AddComponent<SphereCollider>(); });
         ClickCenter();
         Assert.Equal("Level1-2", Application.loadedLevelName);
         Assert.Equal(2, GameManager.Instance.ItemBaseLevel);
@@ -64,7 +60,7 @@ public class LevelSelectTests : GameTest
     {
         Cam();
         var fx = Engine.Prefab("Select Effect");
-        Put<WorldSelector>(w => { w.worldName = "LevelSelectFactory"; w.selectEffect = fx; w.gameObject.AddComponent<SphereCollider>(); });
+        Placed<WorldSelector>(w => { w.worldName = "LevelSelectFactory"; w.selectEffect = fx; w.gameObject.AddComponent<SphereCollider>(); });
         ClickCenter();
         Assert.Equal("LevelSelectFactory", Application.loadedLevelName);
         Assert.Equal("LevelSelectFactory", PlayerPrefs.GetString("CurrentLevel"));
@@ -79,8 +75,8 @@ public class LevelSelectTests : GameTest
     {
         if (rank >= 0) PlayerPrefs.SetInt("Level1-1", rank);
         Cam();
-        var n1 = Put<LevelSelector>(s => s.levelName = "Level1-1");
-        var n2 = Put<LevelSelector>(s => s.levelName = "Level1-2");
+        var n1 = Placed<LevelSelector>(s => s.levelName = "Level1-1");
+        var n2 = Placed<LevelSelector>(s => s.levelName = "Level1-2");
         var m = Make<LevelSelectManager>();
         (m.levelSelectors, m.levelAppearCond) = (new[] { n2 }, new[] { "Level1-1" });
         var c = Make<LevelActivateCondition>();
@@ -126,7 +122,7 @@ public class LevelSelectTests : GameTest
             Cam();
             sign = new GameObject("Bonus Sign") { active = false };
             var fx = new GameObject("Select Effect") { active = false };
-            node = Put<LevelSelecterDateInterval>(n =>
+            node = Placed<LevelSelecterDateInterval>(n =>
             {
                 (n.eventName, n.changeIntervalEvent, n.intervalSec2) = ("BonusDate", "BonusTwice", 0);
                 (n.levelName, n.itemBaseLevel, n.selectEffect, n.activateObjects) = ("LevelBonus", 3, fx, new[] { sign });
@@ -174,7 +170,7 @@ public class LevelSelectTests : GameTest
     {
         if (current != null) PlayerPrefs.SetString("CurrentLevel", current);
         var o = Objs(2);
-        Put<ObjectActivaterCurrentLevel>(a => (a.conditionMatches, a.conditionNoMatches) = (new[] { o[0] }, new[] { o[1] }));
+        Placed<ObjectActivaterCurrentLevel>(a => (a.conditionMatches, a.conditionNoMatches) = (new[] { o[0] }, new[] { o[1] }));
         Assert.Equal(ending, o[0].active);
         Assert.Equal(!ending, o[1].active);
     }
@@ -183,7 +179,7 @@ public class LevelSelectTests : GameTest
     public void DateIntervalActivatorShowsDailyObjectsOnceADay()
     {
         var o = Objs(2);
-        void Enter() => Put<ObjectActivaterDateInterval>(a => (a.eventName, a.afterIntervalObjects, a.beforeIntervalObjects) = ("Daily", new[] { o[0] }, new[] { o[1] }));
+        void Enter() => Placed<ObjectActivaterDateInterval>(a => (a.eventName, a.afterIntervalObjects, a.beforeIntervalObjects) = ("Daily", new[] { o[0] }, new[] { o[1] }));
         Enter();
         Assert.True(o[0].active && !o[1].active);
         Enter();
@@ -250,7 +246,7 @@ public class LevelSelectTests : GameTest
     public void TapActivatorShowsItsObjectsAfterTheirDelayOnce()
     {
         var o = Objs(1);
-        Put<ObjectActivaterTap>(a => (a.objects, a.delays) = (o, new[] { 0.5f }));
+        Placed<ObjectActivaterTap>(a => (a.objects, a.delays) = (o, new[] { 0.5f }));
         Assert.False(o[0].active);
         Engine.Step();
         Input.Press("Process");
@@ -278,7 +274,7 @@ public class LevelSelectTests : GameTest
     {
         var o = Objs(2);
         o[0].active = false;
-        Put<PCMobileActivator>(a => (a.forPC, a.forMobile) = (o[0], o[1]));
+        Placed<PCMobileActivator>(a => (a.forPC, a.forMobile) = (o[0], o[1]));
         Assert.True(o[0].active && !o[1].active);
     }
 }

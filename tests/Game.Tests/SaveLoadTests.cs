@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 // The online save screen against the save server stand-in, started here on a free local port.
-public class SaveLoadTests : GameTest, IDisposable
+public class SaveLoadTests : GameTest
 {
     readonly SaveServer server;
     readonly string url;
@@ -25,7 +25,7 @@ public class SaveLoadTests : GameTest, IDisposable
         url = "http://127.0.0.1:" + port + "/";
     }
 
-    public void Dispose() => server.Dispose();
+    public override void Dispose() { server.Dispose(); base.Dispose(); }
 
     // The save screen: two buttons, the message prefab and the "Class Weapon" asset; the player typed id and password.
     void Scene()

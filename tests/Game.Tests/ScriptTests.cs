@@ -15,16 +15,6 @@ public class ScriptTests : GameTest
         void GetItem(Hashtable info) => items.Add((string)info["type"]);
     }
 
-    // A scene object whose fields are set before it is enabled, as the scene file gives them.
-    static T Placed<T>(Action<T> set) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name) { active = false };
-        var c = go.AddComponent<T>();
-        set(c);
-        go.active = true;
-        return c;
-    }
-
     static EventInvoker Wave(float z, params EventInvoker[] required) => Placed<EventInvoker>(e =>
     {
         e.transform.position = new Vector3(0, 0, z);

@@ -4,9 +4,8 @@ using Xunit;
 
 public class TitleTests : GameTest
 {
-    // A Title object as the scene loads it: its fields are set before Awake and OnEnable run.
-    static T Load<T>(Action<T> set, float x = 0.5f, float y = 0.5f) where T : Component =>
-        ((GameObject)UnityEngine.Object.Instantiate(Engine.Prefab(typeof(T).Name, g => { Button(g, x, y); set(g.AddComponent<T>()); }))).GetComponent<T>();
+    // A Title button as the scene loads it: its fields are set before Awake and OnEnable run.
+    static T Load<T>(Action<T> set, float x = 0.5f, float y = 0.5f) where T : Component => Placed<T>(c => { Button(c.gameObject, x, y); set(c); });
 
     static Texture2D[] Textures(int n) => Array.ConvertAll(new int[n], _ => new Texture2D());
 

@@ -74,11 +74,6 @@ public class VirusTests : GameTest
 
     static GameObject Spawn(GameObject prefab, Vector3 at) => InstanceManager.GetEntity().Inst(prefab, at, Quaternion.identity);
 
-    static void Until(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds / Time.fixedDeltaTime && !done(); i++) Engine.Step();
-    }
-
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"expected {expected.x},{expected.y},{expected.z} got {actual.x},{actual.y},{actual.z}");
 
     static Hashtable Damage(double d) => new Hashtable { { "damage", d } };
