@@ -35,7 +35,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Material[] materials = { new Material() };
         public Material material { get => materials[0]; set => materials[0] = value; }
-        public Material sharedMaterial { get => materials[0]; set => materials[0] = value; }
     }
     public class MeshRenderer : Renderer { }
     public class LineRenderer : Renderer
@@ -51,13 +50,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop;
         public bool isPlaying { get; private set; }
         // Host: how many times the source was played.
         public int plays;
         public void Play() { isPlaying = true; plays++; }
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) => plays++;
     }
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -167,7 +165,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float fieldOfView = 60f;
         public float fov { get => fieldOfView; set => fieldOfView = value; }
         public Rect rect = new Rect(0, 0, 1, 1);
         public static Camera main { get { var g = GameObject.FindWithTag("MainCamera"); return g ? g.camera : null; } }

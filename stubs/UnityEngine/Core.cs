@@ -98,8 +98,6 @@ namespace UnityEngine
             }
         }
         internal void SetActiveFlag(bool value) => activeSelf = value;
-        public bool activeInHierarchy => active;
-        public void SetActive(bool value) => active = value;
         public void SetActiveRecursively(bool state)
         {
             active = state;
@@ -175,7 +173,6 @@ namespace UnityEngine
             foreach (var child in g.transform.Children()) any |= Broadcast(child.gameObject, method, value);
             return any;
         }
-        public bool CompareTag(string t) => tag == t;
 
         public static GameObject Find(string name)
         {
@@ -223,7 +220,6 @@ namespace UnityEngine
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessageUpwards(methodName, value, options);
         public void SendMessageUpwards(string methodName, SendMessageOptions options) => gameObject.SendMessageUpwards(methodName, options);
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(methodName, parameter, options);
-        public bool CompareTag(string t) => gameObject.CompareTag(t);
     }
 
     public class Behaviour : Component
@@ -244,8 +240,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public class WaitForFixedUpdate : YieldInstruction { }
-    public class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -330,10 +324,5 @@ namespace UnityEngine
             foreach (var c in coroutines) c.done = true;
             coroutines.Clear();
         }
-        public void Invoke(string methodName, float time) => Begin(Engine.Later(this, methodName, time, -1), methodName);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Begin(Engine.Later(this, methodName, time, repeatRate), methodName);
-        public void CancelInvoke() => StopAllCoroutines();
-        public void CancelInvoke(string methodName) => StopCoroutine(methodName);
-        public bool useGUILayout { get; set; } = true;
     }
 }

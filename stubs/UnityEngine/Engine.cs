@@ -204,16 +204,6 @@ namespace UnityEngine
             return any;
         }
 
-        internal static IEnumerator Later(MonoBehaviour b, string name, float delay, float repeat)
-        {
-            yield return new WaitForSeconds(delay);
-            do
-            {
-                Call(b, name);
-                if (repeat >= 0) yield return new WaitForSeconds(repeat);
-            } while (repeat >= 0);
-        }
-
         // ---- Instantiate ----
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {

@@ -46,9 +46,7 @@ namespace UnityEngine
         internal static void Reset() { EndFrame(); axes.Clear(); mousePosition = Vector3.zero; }
 
         public static bool GetButtonDown(string name) => pressed.Contains(name);
-        public static bool GetButton(string name) => held.Contains(name);
         public static bool GetMouseButtonDown(int button) => pressed.Contains("mouse" + button);
-        public static bool GetMouseButton(int button) => held.Contains("mouse" + button);
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
         public static float GetAxisRaw(string name) => GetAxis(name);
         public static int touchCount => touchList.Count;
@@ -119,7 +117,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
     }
 
@@ -154,10 +151,7 @@ namespace UnityEngine
         // Host: the log, kept for the test and example that read it.
         public static readonly List<string> messages = new List<string>();
         public static void Log(object message) { messages.Add(message?.ToString()); }
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log("Error: " + message);
         public static void LogException(Exception e) { Log("Exception: " + e); Console.Error.WriteLine(e); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         internal IEnumerable<Transform> Children() => children.Where(c => !c.gameObject.destroyed).ToList();
         public IEnumerator GetEnumerator() => Children().GetEnumerator();
         public int childCount => Children().Count();
-        public Transform GetChild(int index) => Children().ElementAt(index);
         public Transform root => parentT == null ? this : parentT.root;
 
         public Vector3 localPosition { get => pos; set => pos = value; }
@@ -79,18 +78,13 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-        public void Translate(Vector3 v) => Translate(v, Space.Self);
-        public void Translate(Vector3 v, Space space) => position += space == Space.Self ? TransformDirection(v) : v;
-        public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
         public void Rotate(Vector3 euler, Space space)
         {
             var q = Quaternion.Euler(euler);
             if (space == Space.Self) rot = rot * q; else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 axis, float angle) => rot = rot * Quaternion.AngleAxis(angle, axis);
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -109,7 +103,5 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string name) => Find(name);
-        public void DetachChildren() { foreach (var c in Children()) c.parent = null; }
     }
 }
