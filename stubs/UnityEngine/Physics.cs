@@ -115,11 +115,11 @@ namespace UnityEngine
 
         static void Notify((Collider a, Collider b) pair, string msg)
         {
-            if (Live(pair.a) && Live(pair.b) || msg == "OnTriggerExit")
-            {
-                if (pair.a.gameObject && !pair.a.gameObject.destroyed) Engine.Send(pair.a.gameObject, msg, pair.b);
-                if (pair.b.gameObject && !pair.b.gameObject.destroyed && Live(pair.b) | msg == "OnTriggerExit") Engine.Send(pair.b.gameObject, msg, pair.a);
-            }
+            // Enter and stay need both colliders live; the first side's handler may end the second.
+            bool exit = msg == "OnTriggerExit";
+            if (!exit && !(Live(pair.a) && Live(pair.b))) return;
+            Engine.Send(pair.a.gameObject, msg, pair.b);
+            if (exit || Live(pair.b)) Engine.Send(pair.b.gameObject, msg, pair.a);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, Mathf.Infinity);
