@@ -1,4 +1,4 @@
-// Stand-in for the engine's rendering, audio, animation, particle, camera and GUI components: they keep their state, nothing is drawn or heard.
+// Stand-in for the engine's rendering, audio, animation, particle, camera and GUI components: they keep their state, nothing is drawn or heard; GUI fields take the host's typing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -149,8 +149,24 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static string TextField(Rect position, string text) => text;
-        public static string PasswordField(Rect position, string password, char maskChar, int maxLength) => password;
+        // Fields are told apart by their order in the frame's OnGUI calls; -1: none has the focus.
+        static int next, focused = -1;
+        internal static void BeginFrame() => next = 0;
+        internal static void Reset() => focused = -1;
+
+        public static string TextField(Rect position, string text) => Field(position, text, int.MaxValue);
+        public static string PasswordField(Rect position, string password, char maskChar, int maxLength) => Field(position, password, maxLength);
+
+        // A mouse press inside the field (y from the top of the screen) focuses it; the focused field takes the frame's typing.
+        static string Field(Rect position, string text, int maxLength)
+        {
+            int id = next++;
+            var m = Input.mousePosition;
+            if (Input.GetMouseButtonDown(0) && position.Contains(new Vector2(m.x, Screen.height - m.y))) focused = id;
+            if (focused != id) return text;
+            foreach (var c in Input.inputString) text = c == '\b' ? text.Substring(0, Math.Max(0, text.Length - 1)) : text + c;
+            return text.Length > maxLength ? text.Substring(0, maxLength) : text;
+        }
     }
 
     public static class Gizmos

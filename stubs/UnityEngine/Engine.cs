@@ -28,6 +28,7 @@ namespace UnityEngine
             fixedAccumulator = 0;
             Time.Reset();
             Input.Reset();
+            GUI.Reset();
             Resources.Reset();
             Application.Reset();
             Physics.Reset();
@@ -88,6 +89,8 @@ namespace UnityEngine
                     if (c.done) b.coroutines.Remove(c);
                 }
             foreach (var b in Live()) Call(b, "LateUpdate");
+            GUI.BeginFrame();
+            foreach (var b in Live()) Call(b, "OnGUI");
             EndOfFrame();
             Input.EndFrame();
         }

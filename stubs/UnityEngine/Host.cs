@@ -35,6 +35,8 @@ namespace UnityEngine
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly List<Touch> touchList = new List<Touch>();
         public static Vector3 mousePosition { get; set; }
+        // Host: the characters typed in the coming frame ('\b' a backspace).
+        public static string inputString { get; set; } = "";
 
         // Host: a button (or "mouse0") pressed for the coming frame.
         public static void Press(string button) { pressed.Add(button); held.Add(button); }
@@ -42,7 +44,7 @@ namespace UnityEngine
         public static void Click(Vector3 position) { mousePosition = position; Press("mouse0"); }
         public static void SetAxis(string name, float value) => axes[name] = value;
         public static void AddTouch(Touch t) => touchList.Add(t);
-        internal static void EndFrame() { pressed.Clear(); held.Clear(); touchList.Clear(); }
+        internal static void EndFrame() { pressed.Clear(); held.Clear(); touchList.Clear(); inputString = ""; }
         internal static void Reset() { EndFrame(); axes.Clear(); mousePosition = Vector3.zero; }
 
         public static bool GetButtonDown(string name) => pressed.Contains(name);

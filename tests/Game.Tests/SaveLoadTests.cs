@@ -27,7 +27,7 @@ public class SaveLoadTests : GameTest
 
     public override void Dispose() { server.Dispose(); base.Dispose(); }
 
-    // The save screen: two buttons, the message prefab and the "Class Weapon" asset; the player typed id and password.
+    // The save screen: two buttons, the message prefab and the "Class Weapon" asset; the player types id and password.
     void Scene()
     {
         var spear = Engine.Prefab("Spear", g => g.AddComponent<WeaponCommon>());
@@ -45,8 +45,16 @@ public class SaveLoadTests : GameTest
         screen.saveButton = save;
         screen.loadButton = load;
         Engine.Step();
-        screen.id = "orca";
-        screen.password = "pw";
+        Type(Screen.height / 2 - 30, "orcx\ba");
+        Type(Screen.height / 2 + 70, "pw");
+    }
+
+    // A click on the screen's field centred at that height (GUI space: from the top) and the typing that follows.
+    static void Type(float y, string text)
+    {
+        Input.Click(new Vector3(Screen.width / 2, Screen.height - y, 0));
+        Input.inputString = text;
+        Engine.Step();
     }
 
     // Presses the button and steps frames until the server's answer pops up; gives the popup shown.
@@ -86,7 +94,7 @@ public class SaveLoadTests : GameTest
         Scene();
         Answer(save);
         PlayerPrefs.SetInt("Level1-1", 1);
-        screen.password = "bad";
+        Type(Screen.height / 2 + 70, "\b\bbad");
         var text = Answer(load);
         Engine.Step();
         Assert.Equal("  ", text.text);
