@@ -20,6 +20,8 @@ public class ThroughGate : MonoBehaviour
 	{
 		SupportCharacterControllTutorial ally = (SupportCharacterControllTutorial)FindObjectOfType(typeof(SupportCharacterControllTutorial));
 		if (ally) ally.NotifyPreGate(this);
+		SupportCharacterControllold oldAlly = (SupportCharacterControllold)FindObjectOfType(typeof(SupportCharacterControllold));
+		if (oldAlly) oldAlly.NotifyPreGate(this);
 	}
 
 	public virtual void Update()

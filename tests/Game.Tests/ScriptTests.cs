@@ -67,13 +67,17 @@ public class ScriptTests : GameTest
         Assert.Equal(success, second.WasSuccessed());
     }
 
-    [Fact]
-    public void TutorialGatesLeadTheAllyOneByOneAndGiveThePlayerGates()
+    // The tutorial ally flies 20 units short of each gate's appearZ, the old one to appearZ itself.
+    [Theory]
+    [InlineData(typeof(SupportCharacterControllTutorial), 0f)]
+    [InlineData(typeof(SupportCharacterControllold), 20f)]
+    public void TutorialGatesLeadTheAllyOneByOneAndGiveThePlayerGates(Type allyType, float z)
     {
         var orca = Make("Orca", typeof(SphereCollider), typeof(Orca));
         orca.tag = "Player";
-        var ally = Make("Irca", typeof(Animation), typeof(SupportCharacterControllTutorial));
-        ally.GetComponent<SupportCharacterControllTutorial>().orca = orca;
+        var ally = Make("Irca", typeof(Animation), allyType);
+        var tutorial = ally.GetComponent<SupportCharacterControllTutorial>();
+        if (tutorial) tutorial.orca = orca;
         foreach (var (x, delay) in new[] { (2f, 9f), (-2f, 12f) })
         {
             var gate = Make("Gate", typeof(BoxCollider), typeof(ThroughGate));
@@ -83,10 +87,10 @@ public class ScriptTests : GameTest
             Placed<ObjectActivater>(a => { a.objects = new[] { gate }; a.delay = delay; });
         }
         Engine.StepSeconds(17.2f);
-        Assert.True(Vector3.Distance(new Vector3(2, 0, 0), ally.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(new Vector3(2, 0, z), ally.transform.position) < 0.01f);
         Assert.Equal("IrcaDance1", ally.animation.playing);
         Engine.StepSeconds(6);
-        Assert.True(Vector3.Distance(new Vector3(-2, 0, 0), ally.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(new Vector3(-2, 0, z), ally.transform.position) < 0.01f);
         Assert.Equal("IrcaDance2", ally.animation.playing);
         Assert.Equal(new[] { "GATE", "GATE" }, orca.GetComponent<Orca>().items);
     }
