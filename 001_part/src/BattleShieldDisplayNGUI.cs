@@ -40,14 +40,15 @@ public class BattleShieldDisplayNGUI : MonoBehaviour {
 		if (shp < 0) shp = 0;
 		if (shp > 999) shp = 999;
 		if (maxShp > 999) maxShp = 999;
-		// The displayed value moves at a rate equal to the current shield value per second, so it
-		// always takes about one second to reach the target from zero. There is a 1-point dead
-		// zone above the target.
+		// The displayed value rises at a rate equal to the current shield value per second, so it
+		// always takes about one second to reach the target from zero, and falls by the maximum per
+		// second, down to the target. There is a 1-point dead zone above the target.
 		if (shldf < shp) {
 			shldf += Time.deltaTime * shp;
 			if (shldf > shp) shldf = shp;
 		} else if (shldf > shp + 1) {
-			shldf -= Time.deltaTime * shp;
+			shldf -= Time.deltaTime * maxShp;
+			if (shldf < shp) shldf = shp;
 		}
 		
 		shp = (int) shldf;

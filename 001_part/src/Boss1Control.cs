@@ -134,8 +134,8 @@ public class Boss1Control : MonoBehaviour {
 			}
 
 			// Only one flash runs at a time; hits that land during the 0.15 s window still take hp
-			// but do not restart the flash.
-			if (! damaging){
+			// but do not restart the flash. A killing hit does not flash.
+			if (! damaging && common.hp > 0){
 				damaging = true;
 				material.SetColor("_RimColor", Color.yellow);
 				yield return new WaitForSeconds(0.1f);

@@ -262,8 +262,8 @@ public class Boss2Control : MonoBehaviour {
 		}
 		
 		// Health is reduced on every hit, but only one flash runs at a time. Hits during a flash
-		// do not restart it.
-		if (this.damaging) {
+		// do not restart it. A killing hit does not flash.
+		if (this.damaging || this.common.hp <= 0) {
 			yield break;
 		} else {
 			

@@ -255,8 +255,8 @@ public class Boss3Control : MonoBehaviour
 
 
 		// The flag keeps overlapping hits from stacking flashes. While one flash is running,
-		// further hits still deal damage but do not flash.
-		if ( ! damaging ) {
+		// further hits still deal damage but do not flash. A killing hit does not flash.
+		if ( ! damaging && common.hp > 0 ) {
 			damaging = true;
 
 			material.SetColor( "_RimColor", new Color( 1, 1, 0, 0.3f ) );

@@ -253,14 +253,13 @@ public class Boss4Control : MonoBehaviour
 			{
 				collider.enabled = false;
 				// Stops the attack and repositioning loops so no new action is chosen after
-				// defeat; this also ends this coroutine, so the flash below only runs when the
-				// boss survives.
+				// defeat; this also ends this coroutine at its next wait.
 				StopAllCoroutines();
 				StartCoroutine_Auto(Disapper());
 			}
 			// The damaging flag keeps overlapping hits from stacking flashes; each flash lasts
-			// about 0.15 seconds.
-			if (!damaging)
+			// about 0.15 seconds. A killing hit does not flash.
+			if (!damaging && common.hp > 0)
 			{
 				damaging = true;
 				GameObject self = gameObject;

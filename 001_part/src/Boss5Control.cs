@@ -80,6 +80,10 @@ public class Boss5Control : MonoBehaviour
 		common.hp = common.maxHP;
 		material = meshObject.renderer.material;
 		defaultColor = material.GetColor(changedColorName);
+		// A boss reused after its defeat starts again hittable, at its first phase and speed.
+		collider.enabled = true;
+		if (phase3) speed /= 1.5f;
+		phase2 = phase3 = phase4 = damaging = false;
 		// Starts at zero scale; Appear grows it to full size over 3 seconds and then starts
 		// moving.
 		transform.localScale = new Vector3(0f, 0f, 0f);
@@ -249,9 +253,7 @@ public class Boss5Control : MonoBehaviour
 					animation.CrossFade("Boss5Bite");
 					Vector3 vector7 = transform.position + transform.rotation * new Vector3(0f, 0f, 18f);
 					GameObject shot = InstanceManager.GetEntity().Inst(generateShot, vector7, transform.rotation);
-					// Velocity is a unit vector, so speed is one unit per second unless the shot's
-					// own scripts change it.
-					shot.rigidbody.velocity = vector6;
+					shot.rigidbody.velocity = vector6 * (float)shotSpeed;
 					// Shots are parented to the boss and move with it.
 					shot.transform.parent = transform;
 					yield return new WaitForSeconds((float)shotInterval);
@@ -312,13 +314,15 @@ public class Boss5Control : MonoBehaviour
 				// Stops pending attacks and moves so none can call ActionSelect during the death
 				// sequence.
 				StopAllCoroutines();
+				// The stop halts a running flash, so its colour is restored here.
+				material.SetColor(changedColorName, defaultColor);
 				iTween.Stop(gameObject, true);
 				((EnemyCommon)gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
 				StartCoroutine(Disapper());
 			}
 			// The damaging flag keeps overlapping hits from starting a second flash, which would
-			// otherwise capture and restore the flash color.
-			if (!damaging)
+			// otherwise capture and restore the flash color. A killing hit does not flash.
+			if (!damaging && common.hp > 0)
 			{
 				damaging = true;
 				material.SetColor(changedColorName, new Color(1f, 1f, 0f, 0.5f));

@@ -310,8 +310,8 @@ public class Boss7Control : MonoBehaviour
 			StartCoroutine(Disapper());
 		}
 		// The flash is skipped while a previous one is running, so overlapping hits cannot leave
-		// the highlight color stuck.
-		if (!damaging) {
+		// the highlight color stuck. A killing hit does not flash.
+		if (!damaging && common.hp > 0) {
 			damaging = true;
 			material.SetColor("_BaseColor",Color.yellow);
 			yield return new WaitForSeconds (0.1f);

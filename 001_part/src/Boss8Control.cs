@@ -49,7 +49,7 @@ public class Boss8Control : MonoBehaviour
 		
         material = transform.Find( "Armature/maiden" ).renderer.materials[0];
         meshObject = transform.Find( "Armature/maiden" ).gameObject;
-        defaultColor = material.GetColor( "_Color" );
+        defaultColor = material.GetColor( "_RimColor" );
 
         // プレイヤーの参照取得
         target = GameObject.FindWithTag( "Player" );
@@ -440,14 +440,13 @@ public class Boss8Control : MonoBehaviour
 		}
 
 		// The damaging flag keeps overlapping hits from restarting the flash; a hit during the
-		// 0.15 second flash still deals damage but does not flash again.
-		if ( !damaging )
+		// 0.15 second flash still deals damage but does not flash again. A killing hit does not
+		// flash.
+		if ( !damaging && common.hp > 0 )
 		{
 		    damaging = true;
 		    material.SetColor( "_RimColor", Color.yellow );
 		    yield return new WaitForSeconds(0.1f);
-		    // Restores the rim colour to defaultColor, which Start read from "_Color", not
-		    // "_RimColor".
 		    material.SetColor( "_RimColor", defaultColor );
             yield return new WaitForSeconds(0.05f);
             damaging = false;

@@ -512,11 +512,13 @@ public class Boss9Control : MonoBehaviour {
 			// Stops the running attack chain so that no action calls ActionSelect again while the
 			// boss is dying.
 			StopAllCoroutines();
+			// The stop halts a running flash, so its colour is restored here.
+			material.SetColor("_RimColor",defaultColor);
 			StartCoroutine(Disapper());
 		}
 		// The damaging flag stops hits from overlapping the flash. Each flash shows yellow for 0.1
-		// seconds and then blocks new flashes for another 0.05 seconds.
-		if (damaging == false) {
+		// seconds and then blocks new flashes for another 0.05 seconds. A killing hit does not flash.
+		if (damaging == false && common.hp > 0) {
 			damaging = true;
 			material.SetColor("_RimColor",Color.yellow);
 			yield return new WaitForSeconds(0.1f);

@@ -179,8 +179,8 @@ public class BossFControl : MonoBehaviour
 				StartCoroutine_Auto(Disapper());
 			}
 			// The flag keeps flashes from overlapping: red for 0.1 s, then a 0.05 s gap before the
-			// next flash can start.
-			if (!damaging)
+			// next flash can start. A killing hit does not flash.
+			if (!damaging && common.hp > 0)
 			{
 				damaging = true;
 				material.SetColor("_BaseColor", Color.red);

@@ -47,6 +47,7 @@ public class EnemyShieldA : MonoBehaviour
 	public virtual new void Init()
 	{
 		shiledPoint = maxShieldPoint;
+		damaging = false;
 		material = materialObject.renderer.material;
 		defaultColor = material.GetColor("_Color");
 		if ((!(defaultScale.x >= 0)))
@@ -115,7 +116,8 @@ public class EnemyShieldA : MonoBehaviour
 				// Deactivating runs OnDisable, which stops the tweens and resets the colour.
 				Disapper();
 			}
-			if (!damaging)
+			// A breaking hit does not flash.
+			if (!damaging && shiledPoint > 0)
 			{
 				damaging = true;
 				// Hit flash is a half-transparent yellow.

@@ -36,6 +36,7 @@ public class EnemyShieldB : MonoBehaviour {
 	}
 	public void Init() {
 		shiledPoint = maxShieldPoint;
+		damaging = false;
 		if(!(defaultScale.x >= 0)) { defaultScale = gameObject.transform.localScale; }
 		gameObject.transform.localScale = new Vector3(0, 0, 0);
 		iTween.ScaleTo(gameObject, new Hashtable { {"time", 0.5f}, {"scale", defaultScale} });

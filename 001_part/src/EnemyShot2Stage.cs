@@ -109,8 +109,8 @@ public class EnemyShot2Stage : MonoBehaviour
 					else
 					{
 						// The marker grows more opaque as the shot nears the plane; from 30 or
-						// more below it, alpha is 0.
-						Color color = new Color(1, 0, 0, Mathf.Lerp(0, 1, (float)(1f - (dz / 30))));
+						// more above it, alpha is 0.
+						Color color = new Color(1, 0, 0, Mathf.Lerp(0, 1, (float)(1f + (dz / 30))));
 						GlobalParticleManager.GetEntity().AddParticle((GameObject)Resources.Load("Global Warning Plane"), impact, Vector3.zero, color, size);
 					}
 				}

@@ -65,7 +65,7 @@ public class EnemyShotPillar : MonoBehaviour {
 					Vector3 impact = transform.position + (float)dt * velocity;
 					double size = warningSize;
 					// Alpha is 1 at the plane and fades to 0 at a distance of 30.
-					Color color = new Color (1, 0, 0, Mathf.Lerp (0, 1, (float) (1 - dz / 30) ) );
+					Color color = new Color (1, 0, 0, Mathf.Lerp (0, 1, (float) (1 + dz / 30) ) );
 					GlobalParticleManager.GetEntity ().AddParticle (
 						(GameObject) Resources.Load ("Global Warning Plane"),
 						impact,

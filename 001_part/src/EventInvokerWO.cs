@@ -22,9 +22,9 @@ public class EventInvokerWO : MonoBehaviour
 			if(child != gameObject.transform)
 				child.gameObject.active = false;
 		}
-		// The target z is fixed at 50 here, so triggerZ has no effect on timing.
+		// The object travels toward triggerZ at speed 1, so triggerZ sets when the check starts.
 		iTween.MoveTo(gameObject, new Hashtable{
-			{"z", 50f},
+			{"z", triggerZ},
 			{"speed", 1f},
 			{"easetype", iTween.EaseType.linear},
 			{"onComplete", "EventStartCheck"}

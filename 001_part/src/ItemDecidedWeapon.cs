@@ -17,7 +17,7 @@ public class ItemDecidedWeapon : MonoBehaviour
 	void OnEnable()
 	{
 		// if the player has equired this weapon, this item will disappear with 'deleteProbabilityIfGot'
-		if (PlayerPrefs.GetInt (weapon.name, 0) != 0) {
+		if (weapon && PlayerPrefs.GetInt (weapon.name, 0) != 0) {
 			if (UnityEngine.Random.value < deleteProbabilityIfGot) {
 				gameObject.SetActiveRecursively (false);
 				// Returning here skips the velocity and lifetime setup.

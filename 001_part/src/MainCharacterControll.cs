@@ -456,6 +456,8 @@ public class MainCharacterControll : MonoBehaviour
 	/// shield falls.
 	/// </summary>
 	public IEnumerator ApplyDamage(Hashtable info){
+		// Hits after the shield is gone are ignored, so the death plays once.
+		if(shieldPoint <= 0)yield break;
 		
 		Vector3 hitPosition = (Vector3)info["hit"];
 		Vector3 shieldOri = hitPosition - transform.position;

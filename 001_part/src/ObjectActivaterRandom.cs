@@ -9,6 +9,11 @@ public class ObjectActivaterRandom : UnityEngine.MonoBehaviour
 	public virtual void Start()
 	{
 		var index = ((System.Int32)(UnityEngine.Random.value * objects.Length));
+		// With every object conditioned and no condition met, as on a fresh save, none is chosen.
+		if (((conditions.Length >= objects.Length) && (Array.FindIndex(conditions, 0, objects.Length, c => UnityEngine.PlayerPrefs.GetInt(c, -1) >= 0) < 0)))
+		{
+			index = conditions.Length;
+		}
 		while (((conditions.Length > index) && (UnityEngine.PlayerPrefs.GetInt(conditions[index], -1) < 0)))
 		{
 			index = ((System.Int32)(UnityEngine.Random.value * objects.Length));

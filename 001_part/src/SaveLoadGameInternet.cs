@@ -26,7 +26,6 @@ public class SaveLoadGameInternet : MonoBehaviour
     public void Start()
     {
         id = PlayerPrefs.GetString("Internet ID", string.Empty);
-        password = PlayerPrefs.GetString("Internet Password", string.Empty);
         
         for(int i=0;i<saveWorld.Length;i++){
             for(int j=0;j<saveLevel.Length;j++){
@@ -68,7 +67,8 @@ public class SaveLoadGameInternet : MonoBehaviour
     public IEnumerator SaveData()
     {
         PlayerPrefs.SetString("Internet ID", id);
-        PlayerPrefs.SetString("Internet Password", password);
+        // The password is typed each time and not kept on the device; one kept before is cleared.
+        PlayerPrefs.SetString("Internet Password", string.Empty);
         PlayerPrefs.Save();
         
         // 送る事が出来るデータは文字列のみです。
@@ -157,10 +157,12 @@ public class SaveLoadGameInternet : MonoBehaviour
     public void parseReterunMessage(string msg){
         string[] parsed = msg.Split('\n');
         
-        int ret = int.Parse(parsed[0]);
+        // A network error's text has no status line, so all of it is shown.
+        int ret;
+        bool numbered = int.TryParse(parsed[0], out ret);
         string message = string.Empty;
         
-        for(int i=1;i<parsed.Length;i++){
+        for(int i=numbered?1:0;i<parsed.Length;i++){
             message += parsed[i] + "\n";
         }
         

@@ -393,6 +393,10 @@ public class TouchPadMenuAssemble : UnityEngine.MonoBehaviour {
             // Waits one frame so the new weapon's own Start has run before TurnActivated.
             yield return null;
             (weapon.GetComponent(typeof(WeaponCommon)) as WeaponCommon).TurnActivated();
+            // A weapon that an earlier swap attached while this one waited is destroyed too.
+            if (attachingWeapon != null) {
+                UnityEngine.Object.Destroy(attachingWeapon);
+            }
             attachingWeapon = weapon;
         }
 

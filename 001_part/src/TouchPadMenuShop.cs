@@ -44,10 +44,10 @@ public void Start() {
     itemCount=0;
     //商品を縦に並べる位置を決める。
      for(int i=0;i<shopItems.Length;i++){
-     // Only active items are placed and counted, but the slot comes from index i, so an inactive
-     // item leaves a gap. For example, item 2 sits at y = -0.1 - 1.2 * 2 = -2.5.
+     // Only active items are placed and counted, one slot each, so an inactive item leaves no
+     // gap. For example, the third active item sits at y = -0.1 - 1.2 * 2 = -2.5.
      if(shopItems[i].gameObject.active==y){
-    	Vector3 pos = new Vector3(0, -0.1f - 1.2f * i, 0);
+    	Vector3 pos = new Vector3(0, -0.1f - 1.2f * itemCount, 0);
     	shopItems[i].transform.localPosition = pos;
     	shopItems[i].transform.localEulerAngles = new Vector3(0, 180, 0);
     	itemCount++;

@@ -58,6 +58,7 @@ public class Virus0Control : MonoBehaviour
     {
         common = (EnemyCommon)((Component)this).GetComponent(typeof(EnemyCommon));
         common.hp = common.maxHP;
+        damaging = false;
         material = ((Component)((Component)this).transform.Find("Armature/virus1")).renderer.material;
         defaultColor = material.GetColor("_Color");
         ((Component)this).transform.localScale = new Vector3(0, 0, 0);
@@ -192,8 +193,8 @@ public class Virus0Control : MonoBehaviour
             Disapper();
         }
         // Only one flash runs at a time; hits during the 0.15 s flash still reduce hp but do not
-        // restart it.
-        if (!damaging)
+        // restart it. A killing hit does not flash: the object is already inactive.
+        if (!damaging && common.hp > 0)
         {
             damaging = true;
             material.color = new Color(1f, 0, 0, 0.5f);

@@ -59,6 +59,8 @@ public class Virus1Control : MonoBehaviour
     {
         common = (EnemyCommon)((Component)this).GetComponent(typeof(EnemyCommon));
         common.hp = common.maxHP;
+        moveCount = 0;
+        damaging = false;
         // The flash and tint use meshObject's material, which must therefore be assigned.
         material = meshObject.renderer.material;
         defaultColor = material.GetColor("_Color");
@@ -229,8 +231,9 @@ public class Virus1Control : MonoBehaviour
             ((EnemyCommon)((Component)this).gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
             Disapper();
         }
-        // Only one flash runs at a time; overlapping hits still deal damage.
-        if (!damaging)
+        // Only one flash runs at a time; overlapping hits still deal damage. A killing hit does
+        // not flash: the object is already inactive.
+        if (!damaging && common.hp > 0)
         {
             damaging = true;
             material.color = new Color(1f, 0, 0, 0.5f);

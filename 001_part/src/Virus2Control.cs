@@ -72,6 +72,7 @@ public class Virus2Control : MonoBehaviour {
 		
 		// HPを最大値にする
 		common.hp = common.maxHP;
+		damaging = false;
 		
 		// マテリアルを設定
 		material = meshObject.renderer.material;
@@ -266,7 +267,8 @@ public class Virus2Control : MonoBehaviour {
 			}
 			
 			// ダメージフレーム中かどうか
-			if( !damaging ) {
+			// A killing hit does not flash: the object is already inactive.
+			if( !damaging && common.hp > 0 ) {
 				// ダメージフレームを立てる
 				damaging = true;
 				

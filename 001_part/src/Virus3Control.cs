@@ -60,6 +60,7 @@ public class Virus3Control : MonoBehaviour {
 		
 		// HPを最大値にする
 		common.hp = common.maxHP;
+		damaging = false;
 		
 		// マテリアルを設定
 		material = meshObject.renderer.material;
@@ -126,6 +127,7 @@ public class Virus3Control : MonoBehaviour {
 				
 				// 停止
 				yield return new WaitForSeconds (1);
+				if( !target ) break;
 				
 				// 方向計算
 				Vector3 delta = target.transform.position - shotPos;

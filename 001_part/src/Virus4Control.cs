@@ -104,6 +104,7 @@ public class Virus4Control : MonoBehaviour
 
                 for(int i = 0; i < randomShotNum; i++)
                 {
+                    if(!target) break;
                     Vector3 sv = target.transform.position - transform.position;
                     sv.Normalize();
                     // Weighting the aim direction by 4 before adding a unit-sphere jitter keeps

@@ -18,6 +18,9 @@ public class Virus4Tentacle : MonoBehaviour
     {
         tentacle = (LineRenderer)GetComponentInChildren(typeof(LineRenderer));
         tentacle.SetVertexCount(vertexNum);
+        verPosList.Clear();
+        verPosBaseList.Clear();
+        verPosAimList.Clear();
         // Vertices hang straight down, vertexLength apart; with 4 vertices and length 4 they sit
         // at y 0, -4, -8, -12.
         for(int i = 0; i < vertexNum; i++)

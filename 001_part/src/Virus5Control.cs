@@ -43,6 +43,7 @@ public class Virus5Control : MonoBehaviour
     {
         common = (EnemyCommon)GetComponent(typeof(EnemyCommon));
         common.hp = common.maxHP;
+        damaging = false;
         material = meshObject.renderer.material;
         defaultColor = material.GetColor("_Color");
         transform.localScale = new Vector3(0, 0, 0);

@@ -52,6 +52,7 @@ public class Virus6Contorl : MonoBehaviour
 		common = (EnemyCommon)GetComponent( typeof(EnemyCommon) );
 		
 		common.hp = common.maxHP;
+		damaging = false;
 		material = meshObject.renderer.material;
 		material.color = new Color(0, 0, 0, 1);
 		// Starts at zero scale so the ScaleTo in Appear can grow it to full size.

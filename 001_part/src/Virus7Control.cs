@@ -55,6 +55,8 @@ public class Virus7Control : MonoBehaviour
 		common = (EnemyCommon)GetComponent( typeof(EnemyCommon) );
 		
 		common.hp = common.maxHP;
+		finished = damaging = false;
+		collider.enabled = true;
 		material = transform.Find("Armature/virus7").renderer.material;
 		meshObject = transform.Find("Armature/virus7").gameObject;
 		material.color = new Color(1, 1, 1, 1);
@@ -226,6 +228,7 @@ public class Virus7Control : MonoBehaviour
 			// Disabling the collider keeps further shots from hitting the wreck during the 1.5 s
 			// death animation.
 			collider.enabled = false;
+			StopCoroutine("Attack");
 			// 爆発演出
 			var exp = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Explosion6"), transform.position, Quaternion.identity) as GameObject;
 			((EnemyCommon)gameObject.GetComponent(typeof(EnemyCommon))).Defeated();

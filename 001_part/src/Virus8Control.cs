@@ -46,6 +46,8 @@ public class Virus8Control : MonoBehaviour
 	public virtual void Init(){
 		common = (EnemyCommon)this.GetComponent(typeof(EnemyCommon));
 		common.hp = common.maxHP;
+		damaging = false;
+		this.collider.enabled = true;
 		material = meshObject.renderer.material;
 		defaultColor = material.GetColor(changedColorName);
 		// Starts at zero scale so Appear can grow it to full size; a re-enabled enemy grows in
@@ -143,7 +145,7 @@ public class Virus8Control : MonoBehaviour
 					Vector3 shotPos = this.transform.position;
 					GameObject shot = InstanceManager.GetEntity().Inst(generateShot, shotPos, rot);
 					shot.rigidbody.velocity = delta * ((float)shotSpeed);
-					if (refocus)
+					if (refocus && target)
 					{
 						// Re-aims after each shot, so the next one goes where the player is now.
 						delta = target.transform.position - this.transform.position;
@@ -186,13 +188,15 @@ public class Virus8Control : MonoBehaviour
 				this.collider.enabled = false;
 				// Cuts any running attack or move before the death sequence starts.
 				StopAllCoroutines();
+				// The stop halts a running flash, so its colour is restored here.
+				material.SetColor(changedColorName, defaultColor);
 				iTween.Stop(gameObject, true);
 				((EnemyCommon)this.gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
 				StartCoroutine_Auto(Disapper());
 			}
 			// A flash already in progress is not restarted; the 0.05 s gap keeps rapid hits as
-			// separate flashes.
-			if (!damaging)
+			// separate flashes. A killing hit does not flash.
+			if (!damaging && common.hp > 0)
 			{
 				damaging = true;
 				material.SetColor(changedColorName, new Color(1f, 1f, 0, 0.5f));
