@@ -17,7 +17,7 @@ public class BattleTests : GameTest
     static Digit[] Digits(GameObject parent, int n) => Enumerable.Range(0, n).Select(i =>
     {
         var d = Child(parent, "Digit" + i, typeof(Digit)).GetComponent<Digit>();
-        d.digits = Enumerable.Range(0, 10).Select(k => Child(d.gameObject, "" + k)).ToArray();
+        d.digits = Enumerable.Range(0, 10).Select(k => Child(d.gameObject, "" + k, typeof(UISprite))).ToArray();
         return d;
     }).ToArray();
 
@@ -189,6 +189,25 @@ public class BattleTests : GameTest
         Engine.StepSeconds(10);
         Assert.Equal(0, player.shieldPoint);
         Assert.Equal("LevelSelect", Application.loadedLevelName);
+    }
+
+    // The HUD counter rises to the shield, then falls with it to zero; hits after that do not replay the death.
+    [Fact]
+    public void ShieldCounterFallsToZeroAndTheDeathPlaysOnce()
+    {
+        var (player, _) = Battle();
+        var hud = Make<BattleShieldDisplayNGUI>();
+        hud.shldDigits = Digits(hud.gameObject, 3);
+        hud.maxShldDigits = Digits(hud.gameObject, 3);
+        hud.shieldBar = Make<UIFilledSprite>();
+        hud.shieldEffect = Make<ParticleSystem>();
+        Engine.StepSeconds(6.5f);
+        Assert.True(hud.shieldBar.fillAmount > 0.3f);
+        for (int i = 0; i < 3; i++) player.SendMessage("ApplyDamage", new System.Collections.Hashtable { { "hit", Vector3.zero }, { "damage", 40.0 } });
+        Engine.StepSeconds(1.5f);
+        Assert.All(hud.shldDigits, d => Assert.Equal(0, d.number));
+        Assert.True(hud.shieldBar.fillAmount < 1f / 30);
+        Assert.Single(Object.FindObjectsOfType(typeof(GameObject)), o => o.name.Contains("Dead Effect"));
     }
 
     [Fact]

@@ -67,16 +67,17 @@ public class BossTests : GameTest
 
     // Each boss appears, then its action loop fires; one hit of its hp (twice, the second after 0 hp)
     // defeats it once: its score is added, it stops attacking and hides (BossF then loads its ending).
+    // The killing hit leaves no hit flash on the colour that flashes.
     [Theory]
-    [InlineData(typeof(Boss1Control), "boss1", 14.5f, false, 10.5f, "")]
-    [InlineData(typeof(Boss2Control), "boss2", 7f, true, 8.5f, "")]
-    [InlineData(typeof(Boss3Control), "boss3", 6.9f, true, 5.5f, "")]
-    [InlineData(typeof(Boss4Control), "boss4", 7f, false, 10.5f, "")]
-    [InlineData(typeof(Boss5Control), "boss5", 3f, false, 10.5f, "")]
-    [InlineData(typeof(Boss7Control), "boss7", 9f, false, 8.5f, "")]
-    [InlineData(typeof(Boss9Control), "body_boss9", 9.9f, false, 9.5f, "")]
-    [InlineData(typeof(BossFControl), "bossI", 59.9f, true, 16f, "Level10-Ending1")]
-    public void BossAttacksAfterItsAppearanceAndIsDefeatedOnce(Type type, string mesh, float appear, bool viaArea, float down, string next)
+    [InlineData(typeof(Boss1Control), "boss1", 14.5f, false, 10.5f, "", "_RimColor")]
+    [InlineData(typeof(Boss2Control), "boss2", 7f, true, 8.5f, "", "_RimColor")]
+    [InlineData(typeof(Boss3Control), "boss3", 6.9f, true, 5.5f, "", null)]
+    [InlineData(typeof(Boss4Control), "boss4", 7f, false, 10.5f, "", "_RimColor")]
+    [InlineData(typeof(Boss5Control), "boss5", 3f, false, 10.5f, "", "_RimColor")]
+    [InlineData(typeof(Boss7Control), "boss7", 9f, false, 8.5f, "", "_BaseColor")]
+    [InlineData(typeof(Boss9Control), "body_boss9", 9.9f, false, 9.5f, "", "_RimColor")]
+    [InlineData(typeof(BossFControl), "bossI", 59.9f, true, 16f, "Level10-Ending1", "_BaseColor")]
+    public void BossAttacksAfterItsAppearanceAndIsDefeatedOnce(Type type, string mesh, float appear, bool viaArea, float down, string next, string flash)
     {
         var boss = Boss(type, mesh);
         var go = boss.gameObject;
@@ -88,7 +89,10 @@ public class BossTests : GameTest
         Hit(target, 100);
         Hit(target, 100);
         int shots = Shots();
-        Engine.StepSeconds(down);
+        Engine.StepSeconds(0.5f);
+        var material = go.transform.Find("Armature/" + mesh).renderer.material;
+        if (flash != null) Assert.Equal(Color.white, material.GetColor(flash));
+        Engine.StepSeconds(down - 0.5f);
         Assert.Equal(500, GameManager.Instance.score);
         Assert.False(go.active);
         Assert.True(Shots() <= shots);
@@ -123,6 +127,27 @@ public class BossTests : GameTest
         Engine.StepSeconds(16);
         Assert.Equal(500, GameManager.Instance.score);
         Assert.False(boss.gameObject.active);
+    }
+
+    // Boss5's aimed shots fly at its shotSpeed; shown again after its defeat, it can be hit and flashes as before.
+    [Fact]
+    public void Boss5AimsAtShotSpeedAndComesBackWholeWhenShownAgain()
+    {
+        var boss = (Boss5Control)Boss(typeof(Boss5Control), "boss5");
+        boss.multiShotRate = 0;
+        boss.gameObject.active = true;
+        Assert.True(Until(() => Shots() > 0, 20));
+        Assert.All(Object.FindObjectsOfType(typeof(Rigidbody)), r => Assert.Equal(20, ((Rigidbody)r).velocity.magnitude, 3));
+        Hit(boss.gameObject, 100);
+        Assert.True(Until(() => !boss.gameObject.active, 11));
+        boss.gameObject.active = true;
+        Assert.True(boss.collider.enabled);
+        var rim = () => boss.meshObject.renderer.material.GetColor("_RimColor");
+        Hit(boss.gameObject, 10);
+        Assert.NotEqual(Color.white, rim());
+        Engine.StepSeconds(0.2f);
+        Assert.Equal(Color.white, rim());
+        Assert.Equal(90, boss.GetComponent<EnemyCommon>().hp);
     }
 
     [Theory]

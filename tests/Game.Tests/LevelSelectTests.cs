@@ -220,15 +220,17 @@ public class LevelSelectTests : GameTest
         Assert.Equal(new[] { byEvent, byLevels, byLevels }, o.Select(x => x.active));
     }
 
-    [Fact]
-    public void RandomActivatorShowsOnlyAnObjectWhoseLevelIsCleared()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)] // a fresh save: none is shown
+    public void RandomActivatorShowsOnlyAnObjectWhoseLevelIsCleared(bool cleared)
     {
-        PlayerPrefs.SetInt("Level1-1", 0);
+        if (cleared) PlayerPrefs.SetInt("Level1-1", 0);
         var o = Objs(3);
         var a = Make<ObjectActivaterRandom>();
         (a.objects, a.conditions) = (o, new[] { "Level1-1", "Level1-2", "Level1-3" });
         Engine.Step();
-        Assert.Equal(new[] { true, false, false }, o.Select(x => x.active));
+        Assert.Equal(new[] { cleared, false, false }, o.Select(x => x.active));
     }
 
     [Theory]

@@ -77,6 +77,7 @@ public class SaveLoadTests : GameTest
         PlayerPrefs.SetInt("Level2-1", 2);
         Scene();
         Assert.Contains("Saved to server", Answer(save).text);
+        Assert.Equal("", PlayerPrefs.GetString("Internet Password"));
         PlayerPrefs.DeleteAll();
         Assert.Contains("Load succeeded", Answer(load).text);
         Assert.Equal(3, PlayerPrefs.GetInt("Level1-1"));
@@ -85,6 +86,16 @@ public class SaveLoadTests : GameTest
         Assert.Equal(4, PlayerPrefs.GetInt("Spear"));
         Assert.False(PlayerPrefs.HasKey("Level1-2"));
         Assert.False(PlayerPrefs.HasKey("Level2-1"));
+    }
+
+    [Fact]
+    public void SaveWithTheServerDownShowsTheNetworkError()
+    {
+        Scene();
+        server.Dispose();
+        var text = Answer(save);
+        Engine.StepSeconds(0.6f);
+        Assert.Contains("refused", text.text);
     }
 
     [Fact]

@@ -30,14 +30,12 @@ public class ScriptTests : GameTest
         enemy.tag = "Enemy";
         var item = Make("Item");
         item.tag = "Item";
-        var wave = Make("Wave");
-        wave.transform.position = new Vector3(0, 0, 49);
         var next = Make("Next");
-        next.transform.parent = wave.transform;
-        wave.AddComponent<EventInvokerWO>();
+        var wave = Placed<EventInvokerWO>(w => (w.triggerZ, next.transform.parent) = (48, w.transform), new Vector3(0, 0, 47)).gameObject;
         var boss = Make("Boss");
         Make<ObjectActivaterWO>().objects = new[] { boss };
         Engine.StepSeconds(3);
+        Assert.Equal(48, wave.transform.position.z);
         Object.Destroy(enemy);
         Engine.StepSeconds(1.2f);
         Assert.False(next.active || boss.active);

@@ -105,6 +105,47 @@ public class VirusTests : GameTest
         Assert.False(enemy.active);
     }
 
+    // A virus killed by one hit fires no more; taken again from the pool it can be hit, flashes back to
+    // its own colour, and walks and shoots anew.
+    [Theory]
+    [InlineData(typeof(Virus0Control))]
+    [InlineData(typeof(Virus1Control))]
+    [InlineData(typeof(Virus2Control))]
+    [InlineData(typeof(Virus3Control))]
+    [InlineData(typeof(Virus6Contorl))]
+    [InlineData(typeof(Virus7Control))]
+    [InlineData(typeof(Virus8Control))]
+    public void VirusReusedAfterItsDefeatFlashesAndShootsAgain(Type kind)
+    {
+        var player = Player();
+        Make("Score").tag = "Score";
+        var prefab = Enemy(kind, Shot());
+        Set(prefab.GetComponent(kind), new Dictionary<string, object> { ["moveAddVectors"] = new[] { new Vector3(2, 0, 0) } });
+        var enemy = Spawn(prefab, new Vector3(0, 0, 20));
+        var material = ((Renderer)enemy.GetComponentInChildren(typeof(Renderer))).material;
+        var name = kind == typeof(Virus8Control) ? "_RimColor" : "_Color";
+        Assert.True(Until(() => player.hits.Count > 0, 20));
+        var common = enemy.GetComponent<EnemyCommon>();
+        enemy.SendMessage("ApplyDamage", Damage(common.maxHP));
+        Func<int> shots = () => GameObject.FindGameObjectsWithTag("Enemy Attack").Length;
+        for (int i = 0, before = shots(); i < 600 && enemy.active; i++, before = shots())
+        {
+            Engine.Step();
+            Assert.True(shots() <= before, kind.Name);
+        }
+
+        Assert.Same(enemy, Spawn(prefab, new Vector3(0, 0, 20)));
+        var color = material.GetColor(name);
+        Engine.Step();
+        enemy.SendMessage("ApplyDamage", Damage(common.maxHP / 10));
+        Assert.NotEqual(color, material.GetColor(name));
+        Engine.StepSeconds(0.2f);
+        Assert.Equal(color, material.GetColor(name));
+        Assert.True(enemy.collider.enabled);
+        int hits = player.hits.Count;
+        Assert.True(Until(() => player.hits.Count > hits, 20), kind.Name);
+    }
+
     [Fact]
     public void Virus1WalksItsLegsAndAttacksAfterEach()
     {
@@ -208,6 +249,20 @@ public class VirusTests : GameTest
         Assert.True(pillar.active);
         Engine.StepSeconds(0.3f);
         Assert.False(pillar.active);
+    }
+
+    [Fact]
+    public void ShieldABrokenAndShownAgainFlashesBackToItsColour()
+    {
+        var shield = Placed<EnemyShieldA>(s => (s.materialObject, s.breakGlobalParticleSystem) = (Make("Mesh", typeof(Renderer)), Fx()));
+        var material = shield.materialObject.renderer.material;
+        shield.SendMessage("ApplyDamage", Damage(10));
+        Assert.False(shield.gameObject.active);
+        shield.gameObject.active = true;
+        shield.SendMessage("ApplyDamage", Damage(1));
+        Assert.Equal(new Color(1, 1, 0, 0.5f), material.color);
+        Engine.StepSeconds(0.2f);
+        Assert.Equal(Color.white, material.color);
     }
 
     [Fact]
