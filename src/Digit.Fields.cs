@@ -1,4 +1,4 @@
-// The fields of the partial Digit (003_part/src/Digit.cs).
+// The fields of the partial Digit (Digit.cs).
 using UnityEngine;
 
 public partial class Digit : MonoBehaviour

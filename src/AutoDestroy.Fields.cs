@@ -1,4 +1,4 @@
-// The field of the partial AutoDestroy (003_part/src/AutoDestroy.cs).
+// The field of the partial AutoDestroy (AutoDestroy.cs).
 using UnityEngine;
 
 public partial class AutoDestroy : MonoBehaviour

@@ -1,4 +1,4 @@
-// The fields of the partial AutoDisable (003_part/src/AutoDisable.cs).
+// The fields of the partial AutoDisable (AutoDisable.cs).
 using UnityEngine;
 
 public partial class AutoDisable : MonoBehaviour
