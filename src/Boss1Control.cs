@@ -19,7 +19,7 @@ public class Boss1Control : MonoBehaviour {
 	public virtual void  Start (){
 		common = ((EnemyCommon)this.GetComponent(typeof(EnemyCommon)));
 		common.hp = common.maxHP;
-		material = ((Renderer)transform.Find("Armature/boss1").renderer).material;
+		material = transform.Find("Armature/boss1").renderer.material;
 		defaultColor = material.GetColor("_RimColor");
 		target = GameObject.FindWithTag("Player");
 		StartCoroutine_Auto(Appear());

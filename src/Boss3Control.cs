@@ -167,7 +167,7 @@ public class Boss3Control : MonoBehaviour
 				Vector3 shotPosition = shotRotation * new Vector3( 0, 5, 3 );
 				
 				//shot
-				Vector3 shotPos = (Vector3)(shotPosition + transform.position);
+				Vector3 shotPos = (shotPosition + transform.position);
 				GameObject shot = InstanceManager.GetEntity().Inst( pillarLong, shotPos, shotRotation );
 				// Parenting makes the pillars turn with the boss during the rotation below.
 				shot.transform.parent = transform;

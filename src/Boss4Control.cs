@@ -70,25 +70,25 @@ public class Boss4Control : MonoBehaviour
 
 	public virtual void ActionSelect()
 	{
-		double num = UnityEngine.Random.value;
-		float num2 = 0.2f;
-		float num3 = 0.7f;
+		double roll = UnityEngine.Random.value;
+		float repositionBound = 0.2f;
+		float spreadBound = 0.7f;
 		// Reposition chance goes 20% above 60% HP, 10% from 30% to 60%, and 50% below 30%. Spread
 		// fills the rest up to 0.7, so at 50% of 100 HP a roll of 0.65 fires spread shots, while
 		// below 30% only 0.5 to 0.7 does.
 		if (!(common.hp >= common.maxHP * 0.6f))
 		{
-			num2 = 0.1f;
+			repositionBound = 0.1f;
 		}
 		if (!(common.hp >= common.maxHP * 0.3f))
 		{
-			num2 = 0.5f;
+			repositionBound = 0.5f;
 		}
-		if (!(num >= (double)num2))
+		if (!(roll >= (double)repositionBound))
 		{
 			StartCoroutine_Auto(RandomPosition());
 		}
-		else if (!(num >= (double)num3))
+		else if (!(roll >= (double)spreadBound))
 		{
 			StartCoroutine_Auto(SpreadAttack());
 		}
@@ -105,20 +105,18 @@ public class Boss4Control : MonoBehaviour
 	public virtual IEnumerator RandomPosition()
 	{
 		animation.CrossFade("Boss4Idle");
-		GameObject self = gameObject;
-		Hashtable val = new Hash();
-		val.Add("y", -100);
-		val.Add("time", 3f);
-		val.Add("easetype", iTween.EaseType.easeInCubic);
-		val.Add("space", "world");
-		iTween.MoveAdd(self, val);
-		GameObject self2 = gameObject;
-		Hashtable val2 = new Hash();
-		val2.Add("name", "baseColorD");
-		val2.Add("namedcolorvalue", "_BaseColor");
-		val2.Add("color", new Color(0f, 0f, 0f, 0f));
-		val2.Add("time", 1f);
-		iTween.ColorTo(self2, val2);
+		Hashtable sinkArgs = new Hash();
+		sinkArgs.Add("y", -100);
+		sinkArgs.Add("time", 3f);
+		sinkArgs.Add("easetype", iTween.EaseType.easeInCubic);
+		sinkArgs.Add("space", "world");
+		iTween.MoveAdd(gameObject, sinkArgs);
+		Hashtable sinkFadeArgs = new Hash();
+		sinkFadeArgs.Add("name", "baseColorD");
+		sinkFadeArgs.Add("namedcolorvalue", "_BaseColor");
+		sinkFadeArgs.Add("color", new Color(0f, 0f, 0f, 0f));
+		sinkFadeArgs.Add("time", 1f);
+		iTween.ColorTo(gameObject, sinkFadeArgs);
 		// Waits past the 3 second sink so the jump to a new position happens while the boss is
 		// underground.
 		yield return new WaitForSeconds(3.5f);
@@ -133,26 +131,24 @@ public class Boss4Control : MonoBehaviour
 		transform.rotation = appearPositions[positionID].rotation;
 		// Drops the boss 100 units below the new spot so the following +100 MoveAdd brings it back
 		// to the spot's height.
-		Vector3 val3 = transform.position;
-		val3.y = transform.position.y - 100f;
-		transform.position = val3;
-		GameObject self3 = gameObject;
-		Hashtable val5 = new Hash();
-		val5.Add("name", "baseColorD");
-		val5.Add("namedcolorvalue", "_BaseColor");
-		val5.Add("color", new Color(0f, 0f, 0f, 0f));
-		val5.Add("time", 1f);
-		iTween.ColorTo(self3, val5);
-		GameObject self4 = gameObject;
-		Hashtable val6 = new Hash();
-		val6.Add("y", 100);
-		val6.Add("time", 3f);
-		val6.Add("easetype", iTween.EaseType.easeInCubic);
-		val6.Add("space", "world");
+		Vector3 loweredPosition = transform.position;
+		loweredPosition.y = transform.position.y - 100f;
+		transform.position = loweredPosition;
+		Hashtable riseFadeArgs = new Hash();
+		riseFadeArgs.Add("name", "baseColorD");
+		riseFadeArgs.Add("namedcolorvalue", "_BaseColor");
+		riseFadeArgs.Add("color", new Color(0f, 0f, 0f, 0f));
+		riseFadeArgs.Add("time", 1f);
+		iTween.ColorTo(gameObject, riseFadeArgs);
+		Hashtable riseArgs = new Hash();
+		riseArgs.Add("y", 100);
+		riseArgs.Add("time", 3f);
+		riseArgs.Add("easetype", iTween.EaseType.easeInCubic);
+		riseArgs.Add("space", "world");
 		// The rise finishing is what chains into the next action, so this sink-and-rise cycle
 		// keeps the behaviour loop running.
-		val6.Add("onComplete", "ActionSelect");
-		iTween.MoveAdd(self4, val6);
+		riseArgs.Add("onComplete", "ActionSelect");
+		iTween.MoveAdd(gameObject, riseArgs);
 	}
 
 	public virtual IEnumerator SpreadAttack()
@@ -174,14 +170,14 @@ public class Boss4Control : MonoBehaviour
 		for (int i = 0; i < shotNum; i++)
 		{
 			Vector3 position = transform.position;
-			Vector3 val = target.transform.position - position;
-			val.Normalize();
+			Vector3 aim = target.transform.position - position;
+			aim.Normalize();
 			// Adds up to ±0.05 on x and y to the unit aim vector, so each shot spreads slightly
 			// and its speed varies a little around shotSpeed.
-			val += new Vector3(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, 0f) * 0.1f;
-			Quaternion val2 = Quaternion.LookRotation(val);
-			GameObject val3 = InstanceManager.GetEntity().Inst(spreadAttackShot, position, val2);
-			val3.rigidbody.velocity = val * shotSpeed;
+			aim += new Vector3(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, 0f) * 0.1f;
+			Quaternion shotRotation = Quaternion.LookRotation(aim);
+			GameObject shot = InstanceManager.GetEntity().Inst(spreadAttackShot, position, shotRotation);
+			shot.rigidbody.velocity = aim * shotSpeed;
 			yield return new WaitForSeconds(0.5f);
 		}
 		animation.CrossFade("Boss4Idle");
@@ -206,17 +202,17 @@ public class Boss4Control : MonoBehaviour
 		}
 		for (int i = 0; i < shotNum; i++)
 		{
-			int num = positionID;
+			int slot = positionID;
 			// Picks a slot other than the boss's own, and rejects the rare index equal to Length;
 			// with only one appear position this loop never ends.
-			while (num == positionID || num == appearPositions.Length)
+			while (slot == positionID || slot == appearPositions.Length)
 			{
-				num = (int)(UnityEngine.Random.value * appearPositions.Length);
+				slot = (int)(UnityEngine.Random.value * appearPositions.Length);
 			}
-			Vector3 val = appearPositions[num].position + new Vector3(UnityEngine.Random.value - 0.5f, 0f, UnityEngine.Random.value - 0.5f) * 10f;
-			val.y = -2f;
-			GameObject val2 = InstanceManager.GetEntity().Inst(tentacleAttackShot, val, Quaternion.identity);
-			val2.rigidbody.velocity = new Vector3(UnityEngine.Random.value - 0.5f, 2f, UnityEngine.Random.value - 0.5f) * 50f;
+			Vector3 spawnPos = appearPositions[slot].position + new Vector3(UnityEngine.Random.value - 0.5f, 0f, UnityEngine.Random.value - 0.5f) * 10f;
+			spawnPos.y = -2f;
+			GameObject shot = InstanceManager.GetEntity().Inst(tentacleAttackShot, spawnPos, Quaternion.identity);
+			shot.rigidbody.velocity = new Vector3(UnityEngine.Random.value - 0.5f, 2f, UnityEngine.Random.value - 0.5f) * 50f;
 			yield return new WaitForSeconds(1.5f);
 		}
 		animation.CrossFade("Boss4Idle");
@@ -227,8 +223,8 @@ public class Boss4Control : MonoBehaviour
 	public virtual IEnumerator Disapper()
 	{
 		material.SetColor("_RimColor", defaultColor);
-		GameObject val = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Explosion5"), transform.position, Quaternion.identity);
-		val.transform.parent = transform.Find("Armature/root");
+		GameObject exp = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Explosion5"), transform.position, Quaternion.identity);
+		exp.transform.parent = transform.Find("Armature/root");
 		((EnemyCommon)gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
 		iTween.Stop(gameObject);
 		animation.CrossFade("Boss4Down");
@@ -247,8 +243,8 @@ public class Boss4Control : MonoBehaviour
 		// Damage taken after HP reaches zero is ignored, so defeat is triggered only once.
 		if (common.hp > 0)
 		{
-			double num = RuntimeServices.UnboxDouble(info["damage"]);
-			common.hp = common.hp - num;
+			double damage = RuntimeServices.UnboxDouble(info["damage"]);
+			common.hp = common.hp - damage;
 			if (!(common.hp > 0))
 			{
 				collider.enabled = false;
@@ -262,13 +258,12 @@ public class Boss4Control : MonoBehaviour
 			if (!damaging && common.hp > 0)
 			{
 				damaging = true;
-				GameObject self = gameObject;
-				Hashtable val = new Hash();
-				val.Add("name", "baseColorU");
-				val.Add("namedcolorvalue", "_BaseColor");
-				val.Add("color", new Color(1f, 1f, 1f, 1f));
-				val.Add("time", 0.2f);
-				iTween.ColorTo(self, val);
+				Hashtable flashArgs = new Hash();
+				flashArgs.Add("name", "baseColorU");
+				flashArgs.Add("namedcolorvalue", "_BaseColor");
+				flashArgs.Add("color", new Color(1f, 1f, 1f, 1f));
+				flashArgs.Add("time", 0.2f);
+				iTween.ColorTo(gameObject, flashArgs);
 				material.SetColor("_Color", new Color(1f, 1f, 1f, 1f));
 				material.SetColor("_RimColor", Color.yellow);
 				yield return new WaitForSeconds(0.1f);

@@ -111,8 +111,8 @@ public class Boss5Control : MonoBehaviour
 			phase2 = true;
 			// Retreat path ends at z 60 and calls Phase2Action, which re-enters ActionSelect after
 			// its 15 second wait.
-			Vector3[] vector = new[] { new Vector3(0f, 0f, 70f), new Vector3(0f, 0f, 60f) };
-			iTween.MoveTo(gameObject, new Hash { { "path", vector }, { "speed", speed }, { "easetype", iTween.EaseType.easeInOutQuad }, { "space", "world" }, { "orienttopath", true }, { "looktime", 1f }, { "lookahead", 0.1f }, { "onComplete", "Phase2Action" } });
+			Vector3[] retreatPath = new[] { new Vector3(0f, 0f, 70f), new Vector3(0f, 0f, 60f) };
+			iTween.MoveTo(gameObject, new Hash { { "path", retreatPath }, { "speed", speed }, { "easetype", iTween.EaseType.easeInOutQuad }, { "space", "world" }, { "orienttopath", true }, { "looktime", 1f }, { "lookahead", 0.1f }, { "onComplete", "Phase2Action" } });
 			return;
 		}
 		else
@@ -128,14 +128,14 @@ public class Boss5Control : MonoBehaviour
 			else if (!phase4 && !(common.hp > common.maxHP * 0.25f))
 			{
 				phase4 = true;
-				Vector3[] vector2 = new[] { new Vector3(0f, 0f, 50f), new Vector3(0f, 0f, 40f) };
-				iTween.MoveTo(gameObject, new Hash { { "path", vector2 }, { "speed", speed }, { "easetype", iTween.EaseType.easeInOutQuad }, { "space", "world" }, { "orienttopath", true }, { "looktime", 1f }, { "lookahead", 0.1f }, { "onComplete", "Phase2Action" } });
+				Vector3[] retreatPath = new[] { new Vector3(0f, 0f, 50f), new Vector3(0f, 0f, 40f) };
+				iTween.MoveTo(gameObject, new Hash { { "path", retreatPath }, { "speed", speed }, { "easetype", iTween.EaseType.easeInOutQuad }, { "space", "world" }, { "orienttopath", true }, { "looktime", 1f }, { "lookahead", 0.1f }, { "onComplete", "Phase2Action" } });
 				return;
 			}
 			// Random.value lies in [0,1]; below attackCommandRate attacks, otherwise moves first,
 			// and Move's onComplete then attacks.
-			double num = Random.value;
-			if (!(num >= attackCommandRate))
+			double roll = Random.value;
+			if (!(roll >= attackCommandRate))
 			{
 				StartCoroutine(Attack());
 				return;
@@ -152,7 +152,7 @@ public class Boss5Control : MonoBehaviour
 	{
 		animation.CrossFade("Boss5Idle", 1f);
 		int pointCount = randomMoveNum;
-		var vector = new Vector3[pointCount];
+		var path = new Vector3[pointCount];
 		Vector3 position = transform.position;
 		// Only the first pointCount-1 points wander; the last is reserved for a point near
 		// moveCenter, so randomMoveNum must be at least 1.
@@ -160,23 +160,23 @@ public class Boss5Control : MonoBehaviour
 		{
 			// Each waypoint sits 20 units from the start position, with only y clamped to
 			// moveCenter.y ± moveRange.y.
-			vector[i] = position + Random.onUnitSphere * 20f;
-			if (vector[i].y > moveCenter.y + moveRange.y)
+			path[i] = position + Random.onUnitSphere * 20f;
+			if (path[i].y > moveCenter.y + moveRange.y)
 			{
-				vector[i].y = moveCenter.y + moveRange.y;
+				path[i].y = moveCenter.y + moveRange.y;
 			}
-			if (vector[i].y < moveCenter.y - moveRange.y)
+			if (path[i].y < moveCenter.y - moveRange.y)
 			{
-				vector[i].y = moveCenter.y - moveRange.y;
+				path[i].y = moveCenter.y - moveRange.y;
 			}
 		}
-		Vector3 vector2 = moveCenter;
+		Vector3 endPoint = moveCenter;
 		// Offsets span ±half the range; with moveRange.x 10 the x lands in moveCenter.x ± 5.
-		vector2.x += Random.value * moveRange.x - 0.5f * moveRange.x;
-		vector2.y += Random.value * moveRange.y - 0.5f * moveRange.y;
-		vector2.z += Random.value * moveRange.z - 0.5f * moveRange.z;
-		vector[pointCount - 1] = vector2;
-		iTween.MoveTo(gameObject, new Hash { { "path", vector }, { "speed", speed }, { "easetype", iTween.EaseType.easeInOutQuad }, { "space", "world" }, { "orienttopath", true }, { "looktime", 2f }, { "lookahead", 0.1f }, { "onComplete", "Attack" } });
+		endPoint.x += Random.value * moveRange.x - 0.5f * moveRange.x;
+		endPoint.y += Random.value * moveRange.y - 0.5f * moveRange.y;
+		endPoint.z += Random.value * moveRange.z - 0.5f * moveRange.z;
+		path[pointCount - 1] = endPoint;
+		iTween.MoveTo(gameObject, new Hash { { "path", path }, { "speed", speed }, { "easetype", iTween.EaseType.easeInOutQuad }, { "space", "world" }, { "orienttopath", true }, { "looktime", 2f }, { "lookahead", 0.1f }, { "onComplete", "Attack" } });
 		return;
 	}
 
@@ -186,30 +186,29 @@ public class Boss5Control : MonoBehaviour
 		// Without a player the attack is skipped and the next action is chosen at once.
 		if (target)
 		{
-			double num = Random.value;
-			if (!(num >= multiShotRate))
+			double roll = Random.value;
+			if (!(roll >= multiShotRate))
 			{
-				num = Random.value;
+				roll = Random.value;
 				// The second spread is only possible once phase3 is set; each roll uses its own
 				// Random.value.
-				if (phase3 && !(num >= multiShotRate2))
+				if (phase3 && !(roll >= multiShotRate2))
 				{
 					animation.CrossFade("Boss5Rotation");
 					yield return new WaitForSeconds(2f);
 					int i = 0;
 					while (i < generateMultiShot2.Length)
 					{
-						GameObject item = generateMultiShot2[i];
+						GameObject prefab = generateMultiShot2[i];
 						// Spawn offsets are read from each prefab's own position and rotated into
 						// the boss's facing.
-						Vector3 vector = transform.position + transform.rotation * item.transform.position;
-						GameObject multiShot2 = InstanceManager.GetEntity().Inst(item, vector, transform.rotation);
+						Vector3 spawnPos = transform.position + transform.rotation * prefab.transform.position;
+						GameObject multiShot2 = InstanceManager.GetEntity().Inst(prefab, spawnPos, transform.rotation);
 						// Velocity arrays may be shorter than the prefab arrays; extra shots keep
 						// their default velocity.
 						if (multiShotInitVelocity2.Length > i)
 						{
-							Vector3 vector2 = multiShotInitVelocity2[i];
-							multiShot2.rigidbody.velocity = transform.rotation * vector2;
+							multiShot2.rigidbody.velocity = transform.rotation * multiShotInitVelocity2[i];
 						}
 						i++;
 					}
@@ -221,13 +220,12 @@ public class Boss5Control : MonoBehaviour
 					int i = 0;
 					while (i < generateMultiShot.Length)
 					{
-						GameObject item2 = generateMultiShot[i];
-						Vector3 vector3 = transform.position + transform.rotation * item2.transform.position;
-						GameObject multiShot = InstanceManager.GetEntity().Inst(item2, vector3, transform.rotation);
+						GameObject prefab = generateMultiShot[i];
+						Vector3 spawnPos = transform.position + transform.rotation * prefab.transform.position;
+						GameObject multiShot = InstanceManager.GetEntity().Inst(prefab, spawnPos, transform.rotation);
 						if (multiShotInitVelocity.Length > i)
 						{
-							Vector3 vector4 = multiShotInitVelocity[i];
-							multiShot.rigidbody.velocity = transform.rotation * vector4;
+							multiShot.rigidbody.velocity = transform.rotation * multiShotInitVelocity[i];
 						}
 						i++;
 					}
@@ -242,18 +240,17 @@ public class Boss5Control : MonoBehaviour
 				int i = 0;
 				while (i < shotNum)
 				{
-					Vector3 vector5 = target.transform.position - transform.position;
-					Quaternion quaternion = Quaternion.LookRotation(vector5);
-					Vector3 eulerAngles = quaternion.eulerAngles;
+					Vector3 toTarget = target.transform.position - transform.position;
+					Vector3 eulerAngles = Quaternion.LookRotation(toTarget).eulerAngles;
 					iTween.RotateTo(gameObject, new Hash { { "name", "Attack1Rotation" }, { "rotation", eulerAngles }, { "time", shotInterval }, { "easetype", iTween.EaseType.easeInOutQuad } });
 					// Direction is read before the RotateTo tween advances, so each shot follows
 					// the current facing, not the aimed one.
-					Vector3 vector6 = transform.rotation * Vector3.forward;
+					Vector3 shotDirection = transform.rotation * Vector3.forward;
 					animation.Stop("Boss5Bite");
 					animation.CrossFade("Boss5Bite");
-					Vector3 vector7 = transform.position + transform.rotation * new Vector3(0f, 0f, 18f);
-					GameObject shot = InstanceManager.GetEntity().Inst(generateShot, vector7, transform.rotation);
-					shot.rigidbody.velocity = vector6 * (float)shotSpeed;
+					Vector3 shotPos = transform.position + transform.rotation * new Vector3(0f, 0f, 18f);
+					GameObject shot = InstanceManager.GetEntity().Inst(generateShot, shotPos, transform.rotation);
+					shot.rigidbody.velocity = shotDirection * (float)shotSpeed;
 					// Shots are parented to the boss and move with it.
 					shot.transform.parent = transform;
 					yield return new WaitForSeconds((float)shotInterval);
@@ -275,10 +272,10 @@ public class Boss5Control : MonoBehaviour
 		animation.CrossFade("Boss5Bark");
 		yield return new WaitForSeconds(2f);
 		iTween.ShakePosition(cam.gameObject, new Hash { { "amount", new Vector3(0.2f, 0.5f, 0.2f) }, { "time", 1f }, { "ignoretimescale", false } });
-		Vector3 vector = transform.position + new Vector3(0f, 0f, -20f);
-		GameObject gameObject = InstanceManager.GetEntity().Inst(phaseTransShot, vector, transform.rotation);
+		Vector3 shotPos = transform.position + new Vector3(0f, 0f, -20f);
+		GameObject shot = InstanceManager.GetEntity().Inst(phaseTransShot, shotPos, transform.rotation);
 		// World-space velocity, not rotated by facing.
-		gameObject.rigidbody.velocity = phaseTransShotVelocity;
+		shot.rigidbody.velocity = phaseTransShotVelocity;
 		yield return new WaitForSeconds(15f);
 		animation.CrossFade("Boss5Idle");
 		ActionSelect();

@@ -59,7 +59,6 @@ public class Boss8Control : MonoBehaviour
 
     public virtual void ActionSelect()
     {
-        bool flag = true;
 
         // Every attack coroutine ends by calling ActionSelect, so this check is what stops the
         // attack chain once the boss is dead.
@@ -75,7 +74,7 @@ public class Boss8Control : MonoBehaviour
         float border0 = 0.25f;
         float border1 = 0.5f;
         float border2 = 0;
-        if (angry == flag)
+        if (angry == true)
         {
             // The summon slot only exists when enraged and no live ball is present; otherwise
             // border2 stays 0 and rolls at or above 0.5 go to the pillar attack.
@@ -87,19 +86,19 @@ public class Boss8Control : MonoBehaviour
 
         // With angry true and no live ball: below 0.25 push, below 0.5 shot volley, below 0.75
         // ball, the rest pillars. Otherwise it is 25% push, 25% shots, 50% pillars.
-        float num = Random.value;
-        print( num );
+        float roll = Random.value;
+        print( roll );
 
         // ターゲットの抽選
-        if (num < border0)
+        if (roll < border0)
         {
             StartCoroutine( PushAttack() );
         }
-        else if (num < border1)
+        else if (roll < border1)
         {
             StartCoroutine( RoundShot() );
         }
-        else if (num < border2)
+        else if (roll < border2)
         {
             // Repeats the ball check from above; when the ball is still active this branch falls
             // back to pillars.

@@ -229,7 +229,6 @@ public class Boss9Control : MonoBehaviour {
 	
 	//がんばってワープする
 	public virtual IEnumerator Warp(float Zoffset, float Zrange) {
-		bool flg = true;
 		
 		print("Warp start");
 		
@@ -238,7 +237,7 @@ public class Boss9Control : MonoBehaviour {
 		warpParticle.Play();
 		
 		// The parting shot left at the old position is fired only in the angry state.
-		if(angry == flg) {
+		if(angry == true) {
 			GameObject shot = InstanceManager.GetEntity().Inst(warpAttackShot, transform.position, Quaternion.identity);
 		}
 		

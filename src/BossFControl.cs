@@ -45,15 +45,13 @@ public class BossFControl : MonoBehaviour
 		defaultColor = material.GetColor("_BaseColor");
 		yield return new WaitForSeconds(((float)rotationDelay));
 		animation.CrossFade("BossIFight");
-		GameObject tweenTarget;
 		Hash tweenArgs;
-		tweenTarget = gameObject;
 		tweenArgs = new Hash();
 		tweenArgs.Add("time", 30F);
 		tweenArgs.Add("y", 180F);
 		tweenArgs.Add("islocal", true);
 		tweenArgs.Add("easetype", iTween.EaseType.easeInOutQuad);
-		iTween.RotateTo(tweenTarget, tweenArgs);
+		iTween.RotateTo(gameObject, tweenArgs);
 		iTween.MoveAdd(gameObject, new Vector3(15, 0, 0), 30F);
 		yield return new WaitForSeconds(((float)attackDelay));
 		// hp is checked only between full attack cycles. Death ends the loop early through
@@ -73,7 +71,7 @@ public class BossFControl : MonoBehaviour
 							rot = Quaternion.LookRotation(delta);
 							GameObject shot;
 							shot = InstanceManager.GetEntity().Inst(attack1, shotPos, rot);
-							((GameObject)shot).rigidbody.velocity = ((delta * 150F) + (UnityEngine.Random.insideUnitSphere * 100F));
+							shot.rigidbody.velocity = ((delta * 150F) + (UnityEngine.Random.insideUnitSphere * 100F));
 							yield return new WaitForSeconds(3F);
 					  i++;
 				  }

@@ -30,15 +30,13 @@ public class BossIControl : MonoBehaviour
 	public virtual new IEnumerator Start()
 	{
 		yield return new WaitForSeconds(((float)rotationDelay));
-		GameObject tweenTarget;
 		Hash tweenArgs;
-		tweenTarget = gameObject;
 		tweenArgs = new Hash();
 		tweenArgs.Add("time", 60F);
 		tweenArgs.Add("y", 180F);
 		tweenArgs.Add("islocal", true);
 		tweenArgs.Add("easetype", iTween.EaseType.easeInOutQuad);
-		iTween.RotateTo(tweenTarget, tweenArgs);
+		iTween.RotateTo(gameObject, tweenArgs);
 		yield return new WaitForSeconds(((float)attackDelay));
 		int i;
 		i = 0;
@@ -54,7 +52,7 @@ public class BossIControl : MonoBehaviour
 			rot = Quaternion.LookRotation(delta);
 			GameObject shot;
 			shot = InstanceManager.GetEntity().Inst(attack1, shotPos, rot);
-			((GameObject)shot).rigidbody.velocity = ((delta * 150F) + (UnityEngine.Random.insideUnitSphere * 100F));
+			shot.rigidbody.velocity = ((delta * 150F) + (UnityEngine.Random.insideUnitSphere * 100F));
 			yield return new WaitForSeconds(1F);
 			i++;
 		}
@@ -65,15 +63,15 @@ public class BossIControl : MonoBehaviour
 		// This loop never ends by itself and runs until the object is disabled or destroyed.
 		while(true)
 		{
-			Vector3 shotPos2;
-			shotPos2 = eye.transform.position;
-			Vector3 delta2;
-			delta2 = (target.transform.position - shotPos2);
-			delta2.Normalize();
-			Quaternion rot2;
-			rot2 = Quaternion.LookRotation(delta2);
-			GameObject shot2;
-			shot2 = InstanceManager.GetEntity().Inst(attack2, shotPos2, rot2);
+			Vector3 shotPos;
+			shotPos = eye.transform.position;
+			Vector3 delta;
+			delta = (target.transform.position - shotPos);
+			delta.Normalize();
+			Quaternion rot;
+			rot = Quaternion.LookRotation(delta);
+			GameObject shot;
+			shot = InstanceManager.GetEntity().Inst(attack2, shotPos, rot);
 			yield return new WaitForSeconds(1F);
 		}
 	}

@@ -25,10 +25,8 @@ public class EnemyCommon : MonoBehaviour
 	private ScoreDisplayNGUI scoreBase;
 	public virtual new void Start()
 	{
-		GameObject tempBase;
 		// Expects an object tagged Score with a ScoreDisplayNGUI in the scene.
-		tempBase = GameObject.FindGameObjectWithTag("Score");
-		scoreBase = ((ScoreDisplayNGUI)(tempBase.GetComponent(typeof(ScoreDisplayNGUI))));
+		scoreBase = ((ScoreDisplayNGUI)(GameObject.FindGameObjectWithTag("Score").GetComponent(typeof(ScoreDisplayNGUI))));
 	}
 
 	public virtual new void Defeated()
@@ -52,10 +50,10 @@ public class EnemyCommon : MonoBehaviour
 				{
 					entry = ((System.Collections.DictionaryEntry)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(System.Collections.DictionaryEntry)));
 					{
-						int num;
-						num = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(entry.Value);
+						int weaponCount;
+						weaponCount = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(entry.Value);
 						UnityRuntimeServices.Update(enumerator, entry);
-						itemHaveNumber += num;
+						itemHaveNumber += weaponCount;
 					}
 				}
 			}
@@ -90,7 +88,7 @@ public class EnemyCommon : MonoBehaviour
 		i = 0;
 		// Entries are rolled in order and the first success drops its item and stops. A success on
 		// an index with no item falls through to the next entry.
-		while (i < ((int)dropProbabilities.Length))
+		while (i < (dropProbabilities.Length))
 		{
 			float dropRate;
 			dropRate = dropProbabilities[i];
@@ -102,7 +100,7 @@ public class EnemyCommon : MonoBehaviour
 			}
 			if ((UnityEngine.Random.value <= dropRate))
 			{
-				if (((int)dropItem.Length > i) && dropItem[i])
+				if ((dropItem.Length > i) && dropItem[i])
 				{
 					InstanceManager.GetEntity().Inst(dropItem[i], transform.position, Quaternion.identity);
 					break;

@@ -50,7 +50,7 @@ public class EnemyCounter : MonoBehaviour
 			GameObject[] shots;
 			// Counts every Enemy Attack object in the scene, so the cap is shared by all enemies.
 			shots = GameObject.FindGameObjectsWithTag("Enemy Attack");
-			if (target && (((int)shots.Length) < maxEnemyAttack))
+			if (target && ((shots.Length) < maxEnemyAttack))
 			{
 				Vector3 createPos;
 				// Spawns generatePositionLength units from this centre toward the hit point. A hit
@@ -67,12 +67,12 @@ public class EnemyCounter : MonoBehaviour
 				delta += (new Vector3(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, 0F) * attackError);
 				GameObject shot;
 				shot = InstanceManager.GetEntity().Inst(generateShot, createPos, Quaternion.identity);
-				((GameObject)shot).rigidbody.velocity = (delta * shotSpeed);
+				shot.rigidbody.velocity = (delta * shotSpeed);
 				Quaternion shotRotation;
-				shotRotation = ((GameObject)shot).transform.rotation;
+				shotRotation = shot.transform.rotation;
 				// Turns the shot to face along its velocity.
-				shotRotation.SetLookRotation(((GameObject)shot).rigidbody.velocity);
-				((GameObject)shot).transform.rotation = shotRotation;
+				shotRotation.SetLookRotation(shot.rigidbody.velocity);
+				shot.transform.rotation = shotRotation;
 				print("counter fire!");
 			}
 		}

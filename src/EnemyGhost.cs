@@ -28,18 +28,16 @@ public class EnemyGhost : MonoBehaviour
 	{
 		// A tween starts only while the colour exactly equals the start colour. Once the tween has
 		// moved it, no new one starts until defaultColor comes back.
-		if ((((Color)@object.transform.renderer.material.GetColor(colorName)) == defaultColor))
+		if (((@object.transform.renderer.material.GetColor(colorName)) == defaultColor))
 		{
-			GameObject tweenTarget;
 			Hash tweenArgs;
-			tweenTarget = @object;
 			tweenArgs = new Hash();
 			tweenArgs.Add("name", "ghost");
 			tweenArgs.Add("NamedColorValue", colorName);
 			tweenArgs.Add("color", toColor);
 			tweenArgs.Add("time", time);
 			tweenArgs.Add("includechildren", true);
-			iTween.ColorTo(tweenTarget, tweenArgs);
+			iTween.ColorTo(@object, tweenArgs);
 		}
 	}
 }

@@ -48,21 +48,17 @@ public class EnemyHpBar : MonoBehaviour
 	{
 		if (enemy != null && enemyHPBarGUI != null)
 		{
-			double hpBarWidth;
 			// Width follows the hp fraction: 200 px full at hp 3 of 10 gives 60 px. Re-centring
 			// keeps it shrinking evenly from both ends.
-			hpBarWidth = hpMaxWidth * (enemy.hp / enemy.maxHP);
-			double hpBarX;
 			Rect barInset;
 			barInset = enemyHPBarGUI.pixelInset;
-			barInset.width = ((float)hpBarWidth);
+			barInset.width = ((float)(hpMaxWidth * (enemy.hp / enemy.maxHP)));
 			enemyHPBarGUI.pixelInset = barInset;
-			hpBarX = hpCenterX;
 			Rect centeredInset;
 			Vector2 center;
 			centeredInset = enemyHPBarGUI.pixelInset;
 			center = centeredInset.center;
-			center.x = ((float)hpBarX);
+			center.x = ((float)hpCenterX);
 			centeredInset.center = center;
 			enemyHPBarGUI.pixelInset = centeredInset;
 			// On a change of enemy activity, fades to half alpha over 3 s or out over 1 s.

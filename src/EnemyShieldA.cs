@@ -56,13 +56,11 @@ public class EnemyShieldA : MonoBehaviour
 		}
 		// Grows from zero to full size over 0.5 s.
 		gameObject.transform.localScale = new Vector3(0, 0, 0);
-		GameObject tweenTarget;
 		Hash tweenArgs;
-		tweenTarget = gameObject;
 		tweenArgs = new Hash();
 		tweenArgs.Add("time", 0.5F);
 		tweenArgs.Add("scale", defaultScale);
-		iTween.ScaleTo(tweenTarget, tweenArgs);
+		iTween.ScaleTo(gameObject, tweenArgs);
 		Invalid();
 	}
 
@@ -72,15 +70,13 @@ public class EnemyShieldA : MonoBehaviour
 		// s, then repeats. A liveTime of zero or less leaves it up.
 		if (!(liveTime <= 0))
 		{
-			GameObject tweenTarget;
 			Hash tweenArgs;
-			tweenTarget = gameObject;
 			tweenArgs = new Hash();
 			tweenArgs.Add("time", 1F);
 			tweenArgs.Add("delay", liveTime);
 			tweenArgs.Add("scale", Vector3.zero);
 			tweenArgs.Add("onComplete", "Revalid");
-			iTween.ScaleTo(tweenTarget, tweenArgs);
+			iTween.ScaleTo(gameObject, tweenArgs);
 		}
 	}
 
@@ -89,15 +85,13 @@ public class EnemyShieldA : MonoBehaviour
 		// A reliveTime of zero or less leaves the shield collapsed after it shrinks.
 		if (!(reliveTime <= 0))
 		{
-			GameObject tweenTarget;
 			Hash tweenArgs;
-			tweenTarget = gameObject;
 			tweenArgs = new Hash();
 			tweenArgs.Add("time", 0.5F);
 			tweenArgs.Add("delay", reliveTime);
 			tweenArgs.Add("scale", defaultScale);
 			tweenArgs.Add("onComplete", "Invalid");
-			iTween.ScaleTo(tweenTarget, tweenArgs);
+			iTween.ScaleTo(gameObject, tweenArgs);
 		}
 	}
 

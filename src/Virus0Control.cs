@@ -51,17 +51,17 @@ public class Virus0Control : MonoBehaviour
         // Stops pending attacks, flashes and tweens so a disabled instance does not keep acting or
         // restart mid-tween when re-enabled.
         StopAllCoroutines();
-        iTween.Stop(((Component)this).gameObject, true);
+        iTween.Stop(this.gameObject, true);
     }
 
     public virtual void Init()
     {
-        common = (EnemyCommon)((Component)this).GetComponent(typeof(EnemyCommon));
+        common = (EnemyCommon)this.GetComponent(typeof(EnemyCommon));
         common.hp = common.maxHP;
         damaging = false;
-        material = ((Component)((Component)this).transform.Find("Armature/virus1")).renderer.material;
+        material = (this.transform.Find("Armature/virus1")).renderer.material;
         defaultColor = material.GetColor("_Color");
-        ((Component)this).transform.localScale = new Vector3(0, 0, 0);
+        this.transform.localScale = new Vector3(0, 0, 0);
         target = GameObject.FindWithTag("Player");
         StartCoroutine_Auto(Appear());
     }
@@ -74,12 +74,11 @@ public class Virus0Control : MonoBehaviour
         GlobalParticleManager.GetEntity().Emit(
             (GameObject)Resources.Load("Preload/Global Enemy Appear Effect1"),
             -1,
-            ((Component)this).transform.position,
+            this.transform.position,
             Quaternion.identity);
         // The Attack loop starts only when the scale tween completes.
         iTween.ScaleTo(
-            ((Component)this).gameObject,
-            (Hashtable)
+            this.gameObject,
             new Hash
             {
                 { "time", 0.5f },
@@ -94,35 +93,33 @@ public class Virus0Control : MonoBehaviour
         {
             // Skips aiming while no player object was found, but still idles and waits each
             // interval.
-            if ((bool)target)
+            if (target)
             {
                 iTween.ColorTo(
-                    ((Component)this).gameObject,
-                    (Hashtable)
+                    this.gameObject,
                     new Hash
                     {
                         { "color", new Color(1f, 0, 1f, 0.5f) },
                         { "time", 1f },
                         { "includechildren", false }
                     });
-                ((Component)this).animation.CrossFade("Virus1Attack");
+                this.animation.CrossFade("Virus1Attack");
                 iTween.LookTo(
-                    ((Component)this).gameObject,
-                    (Hashtable)new Hash { { "looktarget", target.transform }, { "time", 1f } });
+                    this.gameObject,
+                    new Hash { { "looktarget", target.transform }, { "time", 1f } });
                 yield return new WaitForSeconds(1f);
-                Vector3 delta = (target.transform.position - ((Component)this).transform.position);
+                Vector3 delta = (target.transform.position - this.transform.position);
                 delta.Normalize();
                 // Adds up to ±0.05 of sideways and vertical jitter per unit of attackError to the
                 // unit aim direction; with the default 0.1 the offset is at most 0.05 on x and y.
                 delta += (new Vector3(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, 0) * attackError);
                 GameObject shot = InstanceManager.GetEntity().Inst(
                     generateShot,
-                    ((Component)this).transform.position,
+                    this.transform.position,
                     Quaternion.identity);
                 shot.rigidbody.velocity = (delta * shotSpeed);
                 iTween.ColorTo(
-                    ((Component)this).gameObject,
-                    (Hashtable)
+                    this.gameObject,
                     new Hash
                     {
                         { "color", defaultColor },
@@ -130,29 +127,28 @@ public class Virus0Control : MonoBehaviour
                         { "includechildren", false }
                     });
             }
-            ((Component)this).animation.CrossFade("Virus1Idle");
+            this.animation.CrossFade("Virus1Idle");
             yield return new WaitForSeconds(attackInterval);
         }
     }
 
     public virtual void GoFinish()
     {
-        ((Component)this).animation.CrossFade("Virus1Idle");
+        this.animation.CrossFade("Virus1Idle");
         // Exits toward x = 20 or -20, whichever side the enemy is already on, while moving 5 units
         // back in z over 5 seconds.
         double x = 20f;
-        if (!(((Component)this).transform.position.x >= 0))
+        if (!(this.transform.position.x >= 0))
         {
             x = -20f;
         }
-        double z2 = ((Component)this).transform.position.z - 5f;
+        double z = this.transform.position.z - 5f;
         iTween.MoveTo(
-            ((Component)this).gameObject,
-            (Hashtable)
+            this.gameObject,
             new Hash
             {
                 { "x", x },
-                { "z", z2 },
+                { "z", z },
                 { "time", 5f },
                 { "easetype", iTween.EaseType.linear },
                 { "onComplete", "Disapper" }
@@ -164,7 +160,7 @@ public class Virus0Control : MonoBehaviour
         // The colour is restored before deactivation so a reused instance does not start with the
         // hit flash tint.
         material.color = defaultColor;
-        ((Component)this).gameObject.SetActiveRecursively(false);
+        this.gameObject.SetActiveRecursively(false);
     }
 
     public virtual IEnumerator ApplyDamage
@@ -182,14 +178,14 @@ public class Virus0Control : MonoBehaviour
             GlobalParticleManager.GetEntity().Emit(
                 (GameObject)Resources.Load("Preload/Global Explosion1"),
                 -1,
-                ((Component)this).transform.position,
+                this.transform.position,
                 Quaternion.identity);
             GlobalParticleManager.GetEntity().Emit(
                 (GameObject)Resources.Load("Preload/Global Explosion1+"),
                 -1,
-                ((Component)this).transform.position,
+                this.transform.position,
                 Quaternion.identity);
-            ((EnemyCommon)((Component)this).gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
+            ((EnemyCommon)this.gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
             Disapper();
         }
         // Only one flash runs at a time; hits during the 0.15 s flash still reduce hp but do not
@@ -208,8 +204,8 @@ public class Virus0Control : MonoBehaviour
     public virtual void OnDrawGizmos()
     {
         Gizmos.color = new Color(0.8f, 0.2f, 0.2f, 0.5f);
-        Vector3 vector = ((Component)this).transform.position;
-        Vector3 vector2 = new Vector3(0, 0, 0);
+        Vector3 lineStart = this.transform.position;
+        Vector3 lineEnd = new Vector3(0, 0, 0);
     }
 
     public virtual void Main()

@@ -52,19 +52,19 @@ public class Virus1Control : MonoBehaviour
     public virtual void OnDisable()
     {
         StopAllCoroutines();
-        iTween.Stop(((Component)this).gameObject, true);
+        iTween.Stop(this.gameObject, true);
     }
 
     public virtual void Init()
     {
-        common = (EnemyCommon)((Component)this).GetComponent(typeof(EnemyCommon));
+        common = (EnemyCommon)this.GetComponent(typeof(EnemyCommon));
         common.hp = common.maxHP;
         moveCount = 0;
         damaging = false;
         // The flash and tint use meshObject's material, which must therefore be assigned.
         material = meshObject.renderer.material;
         defaultColor = material.GetColor("_Color");
-        ((Component)this).transform.localScale = new Vector3(0, 0, 0);
+        this.transform.localScale = new Vector3(0, 0, 0);
         target = GameObject.FindWithTag("Player");
         StartCoroutine_Auto(Appear());
     }
@@ -75,15 +75,14 @@ public class Virus1Control : MonoBehaviour
         GlobalParticleManager.GetEntity().Emit(
             (GameObject)Resources.Load("Preload/Global Enemy Appear Effect1"),
             -1,
-            ((Component)this).transform.position,
+            this.transform.position,
             Quaternion.identity);
         // With move vectors the enemy grows in faster and starts moving; with none it grows in
         // over 1 s and attacks once, then leaves through Move.
         if ((Extensions.get_length(moveAddVectors) > 0))
         {
             iTween.ScaleTo(
-                ((Component)this).gameObject,
-                (Hashtable)
+                this.gameObject,
                 new Hash
                 {
                     { "time", 0.5f },
@@ -94,8 +93,7 @@ public class Virus1Control : MonoBehaviour
         else
         {
             iTween.ScaleTo(
-                ((Component)this).gameObject,
-                (Hashtable)
+                this.gameObject,
                 new Hash
                 {
                     { "time", 1f },
@@ -111,10 +109,9 @@ public class Virus1Control : MonoBehaviour
         // moveAddVectors in order with an attack after each leg and then leaves.
         if ((Extensions.get_length(moveAddVectors) > moveCount))
         {
-            ((Component)this).animation.CrossFade("Virus1Idle");
+            this.animation.CrossFade("Virus1Idle");
             iTween.MoveAdd(
-                ((Component)this).gameObject,
-                (Hashtable)
+                this.gameObject,
                 new Hash
                 {
                     { "amount", moveAddVectors[moveCount] },
@@ -138,35 +135,33 @@ public class Virus1Control : MonoBehaviour
         GameObject[] enemyAttacks = GameObject.FindGameObjectsWithTag("Enemy Attack");
         // No shot is fired while the scene already holds maxEnemyAttack objects tagged "Enemy
         // Attack", capping bullets on screen; the move sequence continues either way.
-        if (((bool)target && (Extensions.get_length(enemyAttacks) < maxEnemyAttack)))
+        if ((target && (Extensions.get_length(enemyAttacks) < maxEnemyAttack)))
         {
             iTween.ColorTo(
                 meshObject,
-                (Hashtable)
                 new Hash
                 {
                     { "color", new Color(1f, 0, 1f, 0.5f) },
                     { "time", 1f },
                     { "includechildren", false }
                 });
-            ((Component)this).animation.CrossFade("Virus1Attack");
+            this.animation.CrossFade("Virus1Attack");
             iTween.LookTo(
-                ((Component)this).gameObject,
-                (Hashtable)new Hash { { "looktarget", target.transform }, { "time", 1f } });
+                this.gameObject,
+                new Hash { { "looktarget", target.transform }, { "time", 1f } });
             yield return new WaitForSeconds(1f);
-            Vector3 delta = (target.transform.position - ((Component)this).transform.position);
+            Vector3 delta = (target.transform.position - this.transform.position);
             delta.Normalize();
             // Jitter of at most ±0.05 on x and y per unit of attackError, added to the unit aim
             // direction before scaling by shotSpeed.
             delta += (new Vector3(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, 0) * attackError);
             GameObject shot = InstanceManager.GetEntity().Inst(
                 generateShot,
-                ((Component)this).transform.position,
+                this.transform.position,
                 Quaternion.identity);
             shot.rigidbody.velocity = (delta * shotSpeed);
             iTween.ColorTo(
                 meshObject,
-                (Hashtable)
                 new Hash
                 {
                     { "color", defaultColor },
@@ -180,21 +175,20 @@ public class Virus1Control : MonoBehaviour
 
     public virtual void GoFinish()
     {
-        ((Component)this).animation.CrossFade("Virus1Idle");
+        this.animation.CrossFade("Virus1Idle");
         // Leaves toward x = 50 or -50 on its current side, 5 units back in z, over 5 seconds.
         double x = 50f;
-        if (!(((Component)this).transform.position.x >= 0))
+        if (!(this.transform.position.x >= 0))
         {
             x = -50f;
         }
-        double z2 = ((Component)this).transform.position.z - 5f;
+        double z = this.transform.position.z - 5f;
         iTween.MoveTo(
-            ((Component)this).gameObject,
-            (Hashtable)
+            this.gameObject,
             new Hash
             {
                 { "x", x },
-                { "z", z2 },
+                { "z", z },
                 { "time", 5f },
                 { "easetype", iTween.EaseType.linear },
                 { "onComplete", "Disapper" }
@@ -204,7 +198,7 @@ public class Virus1Control : MonoBehaviour
     public virtual void Disapper()
     {
         material.color = defaultColor;
-        ((Component)this).gameObject.SetActiveRecursively(false);
+        this.gameObject.SetActiveRecursively(false);
     }
 
     public virtual IEnumerator ApplyDamage(Hashtable info)
@@ -221,14 +215,14 @@ public class Virus1Control : MonoBehaviour
             GlobalParticleManager.GetEntity().Emit(
                 (GameObject)Resources.Load("Preload/Global Explosion1"),
                 -1,
-                ((Component)this).transform.position,
+                this.transform.position,
                 Quaternion.identity);
             GlobalParticleManager.GetEntity().Emit(
                 (GameObject)Resources.Load("Preload/Global Explosion1+"),
                 -1,
-                ((Component)this).transform.position,
+                this.transform.position,
                 Quaternion.identity);
-            ((EnemyCommon)((Component)this).gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
+            ((EnemyCommon)this.gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
             Disapper();
         }
         // Only one flash runs at a time; overlapping hits still deal damage. A killing hit does
@@ -247,15 +241,15 @@ public class Virus1Control : MonoBehaviour
     public virtual void OnDrawGizmos()
     {
         Gizmos.color = new Color(0.8f, 0.2f, 0.2f, 0.5f);
-        Vector3 vector = ((Component)this).transform.position;
-        Vector3 vector2 = new Vector3(0, 0, 0);
+        Vector3 lineStart = this.transform.position;
+        Vector3 lineEnd = new Vector3(0, 0, 0);
         // Draws the path as each vector added to the end of the previous leg, matching the
         // world-space MoveAdd steps.
         for (int c = 0; (c < Extensions.get_length(moveAddVectors)); c++)
         {
-            vector2 = (moveAddVectors[c] + vector);
-            Gizmos.DrawLine(vector, vector2);
-            vector = vector2;
+            lineEnd = (moveAddVectors[c] + lineStart);
+            Gizmos.DrawLine(lineStart, lineEnd);
+            lineStart = lineEnd;
         }
     }
 

@@ -120,7 +120,7 @@ public class Virus6Contorl : MonoBehaviour
 				delta += new Vector3(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, 0) * attackError;
 				
 				//オブジェクト生成
-				var shot = InstanceManager.GetEntity().Inst(generateShot, transform.position, Quaternion.identity) as GameObject;
+				var shot = InstanceManager.GetEntity().Inst(generateShot, transform.position, Quaternion.identity);
 				
 				//向きに応じた速度
 				shot.rigidbody.velocity = delta*shotSpeed;

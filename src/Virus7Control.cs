@@ -151,7 +151,7 @@ public class Virus7Control : MonoBehaviour
 			
 				// Shots spawn at the charge emitter, and every shot in one burst shares the same
 				// direction.
-				var shot = InstanceManager.GetEntity().Inst(shotPrefab, chargeParticleSystem.transform.position, Quaternion.identity) as GameObject;
+				var shot = InstanceManager.GetEntity().Inst(shotPrefab, chargeParticleSystem.transform.position, Quaternion.identity);
 			
 				//向きに応じた速度
 				shot.rigidbody.velocity = delta*shotSpeed;
@@ -230,7 +230,7 @@ public class Virus7Control : MonoBehaviour
 			collider.enabled = false;
 			StopCoroutine("Attack");
 			// 爆発演出
-			var exp = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Explosion6"), transform.position, Quaternion.identity) as GameObject;
+			var exp = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Explosion6"), transform.position, Quaternion.identity);
 			((EnemyCommon)gameObject.GetComponent(typeof(EnemyCommon))).Defeated();
 			
 			//撃墜モーション

@@ -87,18 +87,18 @@ public class Virus8Control : MonoBehaviour
 		this.animation.CrossFade("OrcaIdle");
 		// Waypoint count runs from 2 to randomMoveMaxNum; with 3, Random.value 0.99 gives 2 +
 		// 1.98, cast to 3.
-		int num = ((int)(2 + (Random.value * (randomMoveMaxNum - 1))));
-		Vector3[] path = new Vector3[num];
-		for (int i = 0; (i < num); i++)
+		int waypointCount = ((int)(2 + (Random.value * (randomMoveMaxNum - 1))));
+		Vector3[] path = new Vector3[waypointCount];
+		for (int i = 0; (i < waypointCount); i++)
 		{
-			Vector3 temp = new Vector3();
-			temp = moveCenter;
+			Vector3 waypoint = new Vector3();
+			waypoint = moveCenter;
 			// Each axis is offset within plus or minus half the range: x range 10 gives
 			// moveCenter.x -5 to +5.
-			temp.x += ((Random.value * moveRange.x) - (0.5f * moveRange.x));
-			temp.y += ((Random.value * moveRange.y) - (0.5f * moveRange.y));
-			temp.z += ((Random.value * moveRange.z) - (0.5f * moveRange.z));
-			path[i] = temp;
+			waypoint.x += ((Random.value * moveRange.x) - (0.5f * moveRange.x));
+			waypoint.y += ((Random.value * moveRange.y) - (0.5f * moveRange.y));
+			waypoint.z += ((Random.value * moveRange.z) - (0.5f * moveRange.z));
+			path[i] = waypoint;
 		}
 		// onComplete "Attack" makes iTween start the Attack coroutine by name after the path ends.
 		iTween.MoveTo(gameObject, iTween.Hash("path", path, "speed", speed, "easetype", iTween.EaseType.easeInOutQuad, "space", "world", "orienttopath", true, "looktime", 1f, "lookahead", 0.1f, "onComplete", "Attack"));
