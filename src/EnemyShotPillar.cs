@@ -63,14 +63,13 @@ public class EnemyShotPillar : MonoBehaviour {
 				double dt = dz / velocity.z;
 				if (dt > 0) {
 					Vector3 impact = transform.position + (float)dt * velocity;
-					double size = warningSize;
 					// Alpha is 1 at the plane and fades to 0 at a distance of 30.
 					Color color = new Color (1, 0, 0, Mathf.Lerp (0, 1, (float) (1 + dz / 30) ) );
 					GlobalParticleManager.GetEntity ().AddParticle (
 						(GameObject) Resources.Load ("Global Warning Plane"),
 						impact,
 						Vector3.zero,
-						color, (float) size
+						color, (float) warningSize
 					);
 				}
 			}

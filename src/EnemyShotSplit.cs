@@ -52,8 +52,8 @@ public class EnemyShotSplit : MonoBehaviour {
 					splitRandRange.y * (Random.value - 0.5f),
 					splitRandRange.z * (Random.value - 0.5f)
 				);
-				GameObject obj = InstanceManager.GetEntity ().Inst (splitShot.gameObject, transform.position, Quaternion.identity);
-				obj.rigidbody.velocity = velocity;
+				GameObject child = InstanceManager.GetEntity ().Inst (splitShot.gameObject, transform.position, Quaternion.identity);
+				child.rigidbody.velocity = velocity;
 			}
 			
 			gameObject.SetActiveRecursively (false);

@@ -64,12 +64,12 @@ public class MultiLockOn : MonoBehaviour
 		if (common.IsActivated() && common.IsReady() && Input.GetButtonDown("Process") && mainCamera) {
 			// Places the lock-on area under the mouse at depth 50, matching the area's local
 			// offset.
-			Vector3 vec = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 50.0f));
-			lockonArea.transform.position = vec;
+			Vector3 worldPos = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 50.0f));
+			lockonArea.transform.position = worldPos;
 			Lockon();
 			
 			this.SendMessage("Fire", null, SendMessageOptions.DontRequireReceiver);
-			this.SendMessageUpwards("Turn", vec, SendMessageOptions.DontRequireReceiver);
+			this.SendMessageUpwards("Turn", worldPos, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
@@ -92,8 +92,8 @@ public class MultiLockOn : MonoBehaviour
 		Vector3 nomVec = lockonArea.transform.position - lockonBase.position;
 		nomVec.Normalize();
 		GameObject[] targets = GameObject.FindGameObjectsWithTag("Enemy");
-		Hashtable 			dist = new Hashtable();
-		UnityScript.Lang.Array distList = new UnityScript.Lang.Array();
+		Hashtable 			targetsByDot = new Hashtable();
+		UnityScript.Lang.Array dots = new UnityScript.Lang.Array();
 
 		foreach (GameObject go in targets) {
 			Vector3 diff = go.transform.position - lockonBase.position;
@@ -105,21 +105,21 @@ public class MultiLockOn : MonoBehaviour
 			if (dotp < maxThetaC) continue;
 			
 			// The dot product is the key, so two enemies at the same angle keep only the first.
-			if (dist.ContainsKey(dotp) == false) {
-				dist.Add(dotp, go.transform);
-				distList.Add(dotp);
+			if (targetsByDot.ContainsKey(dotp) == false) {
+				targetsByDot.Add(dotp, go.transform);
+				dots.Add(dotp);
 			}
 		}
 		
-		distList.Sort();
+		dots.Sort();
 		// Sorted descending by dot product, so the enemies closest to the cone's centre line are
 		// locked first.
-		distList.Reverse();
+		dots.Reverse();
 		
 		int i = 0;
 		for (; i < maxLockOnNum; i++) {
-			if (i >= distList.length) break;
-			lockonTargets[i] = dist[distList[i]] as Transform;
+			if (i >= dots.length) break;
+			lockonTargets[i] = targetsByDot[dots[i]] as Transform;
 			lockonSights[i].transform.position = lockonTargets[i].transform.position;
 		}
 		// Clears the leftover slots so no stale target from an earlier lock stays.

@@ -17,13 +17,13 @@ public class SingleLockOn : UnityEngine.MonoBehaviour {
         this.common = (WeaponCommon)this.GetComponent(typeof(WeaponCommon));
         // Cosine of the cone half-angle, so a target passes when the dot of two unit vectors is at
         // least this. For 15 degrees that is about 0.966.
-        this.maxThetaC = UnityEngine.Mathf.Cos((float)(0.017453292f * this.maxTheta));
+        this.maxThetaC = UnityEngine.Mathf.Cos((float)(UnityEngine.Mathf.Deg2Rad * this.maxTheta));
         this.lockonArea = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Preload/LockOn Base"));
         this.lockonArea.transform.parent = this.transform;
         this.lockonArea.transform.localPosition = 50f * UnityEngine.Vector3.forward;
         // The area quad sits 50 units ahead, so its half-width is 50 * tan(theta) to match the
         // cone: about 13.4 for 15 degrees.
-        double areaScale = 50f * UnityEngine.Mathf.Tan((float)(0.017453292f * this.maxTheta));
+        double areaScale = 50f * UnityEngine.Mathf.Tan((float)(UnityEngine.Mathf.Deg2Rad * this.maxTheta));
         this.lockonArea.transform.localScale = new UnityEngine.Vector3((float)areaScale, (float)areaScale, 0f);
         this.lockonSight = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Preload/LockOn Sight"));
         this.lockonSight.transform.parent = this.transform;

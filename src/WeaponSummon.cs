@@ -90,7 +90,7 @@ public class WeaponSummon : MonoBehaviour
 					}
 
 					//instantiate shot (homing laser)
-					GameObject shot = (InstanceManager.GetEntity() as InstanceManager).Inst(hominglaser.gameObject, shotPos, shotRot);
+					GameObject shot = InstanceManager.GetEntity().Inst(hominglaser.gameObject, shotPos, shotRot);
 					ShotHomingLaser shl = shot.GetComponent(typeof(ShotHomingLaser)) as ShotHomingLaser;
 
 					//set initial angle

@@ -56,7 +56,7 @@ public class WeaponSword : MonoBehaviour
 		}
 
 		// The target must still exist after the delay, because its position may be read above.
-		GameObject ishot = (InstanceManager.GetEntity() as InstanceManager).Inst(shot, transform.position, Quaternion.LookRotation(shotDir)) as GameObject;
+		GameObject ishot = InstanceManager.GetEntity().Inst(shot, transform.position, Quaternion.LookRotation(shotDir));
 		ishot.SendMessage("SetDamageRate", common.GetDamageRate());
 	}
 

@@ -44,19 +44,19 @@ public class WeaponWhip : MonoBehaviour
 		Vector3 rdir = transform.TransformDirection(new Vector3(1,0,3.3f));
 		Vector3 ldir = transform.TransformDirection(new Vector3(-1,0,3.3f));
 
-		Vector3 vdir = transform.TransformDirection(Vector3.forward);
+		Vector3 rightAim = transform.TransformDirection(Vector3.forward);
 
-		Vector3 ddir = vdir;
-		vdir = target.transform.position - transform.position;
-		vdir.Normalize();
-		ddir = vdir;
+		Vector3 leftAim = rightAim;
+		rightAim = target.transform.position - transform.position;
+		rightAim.Normalize();
+		leftAim = rightAim;
 		// Each lash aims at the target with its own random jitter of up to 0.8, added before
 		// LookRotation, so the two lashes diverge.
-		vdir += 0.8f * Random.onUnitSphere;
-		ddir += 0.8f * Random.onUnitSphere;
+		rightAim += 0.8f * Random.onUnitSphere;
+		leftAim += 0.8f * Random.onUnitSphere;
 
-		GameObject whipr = (InstanceManager.GetEntity() as InstanceManager).Inst(shotWhip, transform.position + rdir, Quaternion.LookRotation(vdir)) as GameObject;
-		GameObject whipw = (InstanceManager.GetEntity() as InstanceManager).Inst(shotWhip, transform.position + ldir, Quaternion.LookRotation(ddir)) as GameObject;
+		GameObject whipr = InstanceManager.GetEntity().Inst(shotWhip, transform.position + rdir, Quaternion.LookRotation(rightAim));
+		GameObject whipw = InstanceManager.GetEntity().Inst(shotWhip, transform.position + ldir, Quaternion.LookRotation(leftAim));
 
 		ShotWhip wr = whipr.GetComponent(typeof(ShotWhip)) as ShotWhip;
 		ShotWhip wl = whipw.GetComponent(typeof(ShotWhip)) as ShotWhip;
