@@ -73,11 +73,11 @@ public class BattleShieldDisplayNGUI : MonoBehaviour {
 
 				// Above 75% the colour is white, 25 to 75% blends yellow to white, and below 25%
 				// blends red to yellow.
-				float rate = (float) (1.0f * shp / maxShp) ;
+				float rate = (1.0f * shp / maxShp) ;
 				Color col = new Color();
 				if (rate > 0.75f) col = Color.white;
-				else if (rate > 0.25f) col = Color.Lerp (Color.yellow, Color.white, (float) ((rate - 0.25f) / 0.5f) );
-				else col = Color.Lerp (Color.red, Color.yellow, (float) ((rate) / 0.25f) );
+				else if (rate > 0.25f) col = Color.Lerp (Color.yellow, Color.white, ((rate - 0.25f) / 0.5f) );
+				else col = Color.Lerp (Color.red, Color.yellow, ((rate) / 0.25f) );
 				
 				for (int i = 0; i < 3; i++) {
 					for (int j = 0; j < 10; j++) {

@@ -25,24 +25,24 @@ public class BoostDisplayNGUI : MonoBehaviour {
 		}
 		
 		// The target value is 10 per boost level plus 10, counted up at 10 per second.
-		int bs = (int) (10 + 10 * GameManager.Instance.boost);
+		int targetBoost = (int) (10 + 10 * GameManager.Instance.boost);
 		boostf += 10.0f * Time.deltaTime;
-		int bst = (int) boostf;
+		int shownBoost = (int) boostf;
 			
-		if (bst >= bs) {
-			bst = bs;
-			boostf = bs;
+		if (shownBoost >= targetBoost) {
+			shownBoost = targetBoost;
+			boostf = targetBoost;
 		}
 		
 		// Two digits can show at most 99.
-		if (bst >= 100) bst = 99;
+		if (shownBoost >= 100) shownBoost = 99;
 		
 		
-		if (boostDisplay != bst) {
-			boostDisplay = bst;
+		if (boostDisplay != shownBoost) {
+			boostDisplay = shownBoost;
 			
-			int d1 = bst / 10;
-			int d2 = bst - d1 * 10;
+			int d1 = shownBoost / 10;
+			int d2 = shownBoost - d1 * 10;
 			
 			digits[0].SetDigit (d2);
 			digits[1].SetDigit (d1);

@@ -27,31 +27,31 @@ public class ItemNumDisplayNGUI : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        int num = 0;
+        int total = 0;
         System.Collections.IEnumerator enumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(GameManager.Instance.acqItemWeapon);
         while (enumerator.MoveNext()) {
             var entry = (DictionaryEntry)enumerator.Current;
             int count = RuntimeServices.UnboxInt32(entry.Value);
             global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator, entry);
-            num += count;
+            total += count;
         }
 
         // Two digit images, so the total is capped at 99.
-        if (num >= 100) {
-            num = 99;
+        if (total >= 100) {
+            total = 99;
         }
 
         // Digits and the effect change only when the total changes; 37 sets 7 then 3. As
         // itemDisplay starts at 0, a zero total leaves the digits as placed.
-        if (itemDisplay == num) {
+        if (itemDisplay == total) {
             return;
         }
 
-        itemDisplay = num;
-        int num2 = num / 10;
-        int num3 = num - num2 * 10;
-        digits[0].SetDigit(num3);
-        digits[1].SetDigit(num2);
+        itemDisplay = total;
+        int tens = total / 10;
+        int ones = total - tens * 10;
+        digits[0].SetDigit(ones);
+        digits[1].SetDigit(tens);
         itemEffect.Play();
     }
 

@@ -514,9 +514,9 @@ public class MainCharacterControll : MonoBehaviour
 			// Counts weapon pickups per level key.
 			if(! acqItemWeapon.ContainsKey(level))
 				acqItemWeapon[level] = 0;
-			int num = Convert.ToInt32(acqItemWeapon[level]);
-			num++;
-			acqItemWeapon[level] = num;
+			int pickupCount = Convert.ToInt32(acqItemWeapon[level]);
+			pickupCount++;
+			acqItemWeapon[level] = pickupCount;
 			GameObject itemWeaponEffect = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Item Weapon Effect"),Vector3.zero, Quaternion.identity);
 			itemWeaponEffect.transform.parent = transform;
 			itemWeaponEffect.transform.position = transform.position;
@@ -526,9 +526,9 @@ public class MainCharacterControll : MonoBehaviour
 			GameObject weapon = (GameObject)info["weapon"];
 			
 			GameManager.Instance.acqDecidedWeapon.Add(weapon);
-			GameObject itemWeaponEffect2 = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Item Weapon Effect"),Vector3.zero, Quaternion.identity);
-			itemWeaponEffect2.transform.parent = transform;
-			itemWeaponEffect2.transform.position = transform.position;
+			GameObject decidedWeaponEffect = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Item Weapon Effect"),Vector3.zero, Quaternion.identity);
+			decidedWeaponEffect.transform.parent = transform;
+			decidedWeaponEffect.transform.position = transform.position;
 		}
 		else if(type == "ITEM")
 		{

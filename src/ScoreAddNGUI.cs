@@ -35,30 +35,30 @@ public class ScoreAddNGUI : MonoBehaviour
 
         // Counts the powers of ten 1, 10, 100, 1000 not above score: 250 gives 3, and 0 gives
         // none, so nothing is shown.
-        int num = 0;
-        int num2 = 0;
-        while (num2 < 4) {
-            if (score < Mathf.Pow(10, num2)) {
+        int digitCount = 0;
+        int exponent = 0;
+        while (exponent < 4) {
+            if (score < Mathf.Pow(10, exponent)) {
                 break;
             }
 
-            num++;
-            num2++;
+            digitCount++;
+            exponent++;
         }
 
-        int[] array = new int[4];
-        array[3] = (int)(score / 1000);
-        array[2] = (int)((score - array[3] * 1000) / 100);
-        array[1] = (int)((score - array[3] * 1000 - array[2] * 100) / 10);
-        array[0] =
-            (int)(score - array[3] * 1000 - array[2] * 100 - array[1] * 10);
+        int[] digitValues = new int[4];
+        digitValues[3] = (score / 1000);
+        digitValues[2] = ((score - digitValues[3] * 1000) / 100);
+        digitValues[1] = ((score - digitValues[3] * 1000 - digitValues[2] * 100) / 10);
+        digitValues[0] =
+            (score - digitValues[3] * 1000 - digitValues[2] * 100 - digitValues[1] * 10);
         int i = 0;
         // Each digit is activated, set a frame later, then tweened to transparent over livingTime;
         // the board destroys itself after livingTime.
-        while (i < num) {
+        while (i < digitCount) {
             digits[i].gameObject.active = true;
             yield return null;
-            digits[i].SetDigit(array[i]);
+            digits[i].SetDigit(digitValues[i]);
             yield return null;
             TweenColor.Begin(digits[i].gameObject,
                 (float)livingTime,
@@ -74,11 +74,9 @@ public class ScoreAddNGUI : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        float num = 80 * Time.deltaTime;
-        float num2 = transform.localPosition.y + num;
-        var vector = transform.localPosition;
-        vector.y = num2;
-        transform.localPosition = vector;
+        var localPosition = transform.localPosition;
+        localPosition.y = transform.localPosition.y + 80 * Time.deltaTime;
+        transform.localPosition = localPosition;
     }
 
     public virtual void Main()

@@ -48,27 +48,27 @@ public class ScoreDisplayNGUI : MonoBehaviour
         // The shown score counts toward the real one at 30 per second, 300 when more than 100
         // behind, 3000 when more than 1000 behind.
         int score = GameManager.Instance.score;
-        var num = score - scoref;
-        float num2 = 30;
-        if (num > 100) {
-            num2 = 300;
+        var behind = score - scoref;
+        float countSpeed = 30;
+        if (behind > 100) {
+            countSpeed = 300;
         }
 
-        if (num > 1000) {
-            num2 = 3000;
+        if (behind > 1000) {
+            countSpeed = 3000;
         }
 
-        scoref += num2 * Time.deltaTime;
-        int num3 = (int)scoref;
+        scoref += countSpeed * Time.deltaTime;
+        int shownScore = (int)scoref;
         // Never overshoots, and drops straight to the score if the score goes down.
-        if (num3 >= score) {
-            num3 = score;
+        if (shownScore >= score) {
+            shownScore = score;
             scoref = score;
         }
 
         // Six digit images, so the display is capped at 999999.
-        if (num3 >= 1000000) {
-            num3 = 999999;
+        if (shownScore >= 1000000) {
+            shownScore = 999999;
         }
 
         // Digits are redrawn at most once per updateInterval, 0.05 s by default, while scoref
@@ -77,35 +77,33 @@ public class ScoreDisplayNGUI : MonoBehaviour
             return;
         }
 
-        if (scoreDisplay != num3) {
-            scoreDisplay = num3;
-            // 123456 splits into num4 1, num5 2, num6 3, num7 4, num8 5, num9 6.
-            int num4 = (int)(num3 / 100000);
-            int num5 = (int)((num3 - num4 * 100000) / 10000);
-            int num6 = (int)((num3 - num4 * 100000 - num5 * 10000) / 1000);
-            int num7 =
-                (int)
-                (num3 - num4 * 100000 - num5 * 10000 - num6 * 1000) / 100;
-            int num8 =
-                (int)
-                (num3 - num4 * 100000 - num5 * 10000 - num6 * 1000 -
-                 num7 * 100) / 10;
-            int num9 =
-                (int)
-                (num3 - num4 * 100000 - num5 * 10000 - num6 * 1000 -
-                 num7 * 100 - num8 * 10);
-            digits[0].SetDigit(num9);
-            digits[1].SetDigit(num8);
-            digits[2].SetDigit(num7);
-            digits[3].SetDigit(num6);
-            digits[4].SetDigit(num5);
-            digits[5].SetDigit(num4);
+        if (scoreDisplay != shownScore) {
+            scoreDisplay = shownScore;
+            // 123456 splits into hundredThousands 1, tenThousands 2, thousands 3, hundreds 4, tens 5,
+            // ones 6.
+            int hundredThousands = (shownScore / 100000);
+            int tenThousands = ((shownScore - hundredThousands * 100000) / 10000);
+            int thousands = ((shownScore - hundredThousands * 100000 - tenThousands * 10000) / 1000);
+            int hundreds =
+                (shownScore - hundredThousands * 100000 - tenThousands * 10000 - thousands * 1000) / 100;
+            int tens =
+                (shownScore - hundredThousands * 100000 - tenThousands * 10000 - thousands * 1000 -
+                 hundreds * 100) / 10;
+            int ones =
+                (shownScore - hundredThousands * 100000 - tenThousands * 10000 - thousands * 1000 -
+                 hundreds * 100 - tens * 10);
+            digits[0].SetDigit(ones);
+            digits[1].SetDigit(tens);
+            digits[2].SetDigit(hundreds);
+            digits[3].SetDigit(thousands);
+            digits[4].SetDigit(tenThousands);
+            digits[5].SetDigit(hundredThousands);
         }
 
         lastUpdateTime = Time.time;
     }
 
-    public virtual IEnumerator DisplayAddScore(int vs)
+    public virtual IEnumerator DisplayAddScore(int addedScore)
     {
         if (!addBoard) {
             yield break;
@@ -127,7 +125,7 @@ public class ScoreDisplayNGUI : MonoBehaviour
         ((ScoreAddNGUI) addB.GetComponent(typeof(ScoreAddNGUI)))
             .StartCoroutine_Auto(
                 ((ScoreAddNGUI) addB.GetComponent(typeof(ScoreAddNGUI)))
-                .DisplayScore(vs));
+                .DisplayScore(addedScore));
     }
 
     public virtual void Main()

@@ -130,10 +130,10 @@ public class TouchPad : MonoBehaviour
 					}
 
 					// the distance of the finger from the starting position
-					double maxDistanceToStart = Vector2.Distance(this.touchStartPosition, touch.position);
+					double distanceToStart = Vector2.Distance(this.touchStartPosition, touch.position);
 					// Once the finger has moved more than tapMaxTouchMoveDistance pixels from its
 					// start, dragging stays set for the rest of that touch.
-					if (maxDistanceToStart > this.tapMaxTouchMoveDistance)
+					if (distanceToStart > this.tapMaxTouchMoveDistance)
 					{
 						this.dragging = true;
 					}
@@ -147,7 +147,7 @@ public class TouchPad : MonoBehaviour
 						// A release counts as a tap only if it was held no longer than
 						// tapMaxTouchTime (scaled by timeScale) and stayed within the drag
 						// distance; the defaults are 0.2 s and 3 px.
-						if (Time.time - this.fingerDownTime <= this.tapMaxTouchTime * Time.timeScale && (maxDistanceToStart <= this.tapMaxTouchMoveDistance))
+						if (Time.time - this.fingerDownTime <= this.tapMaxTouchTime * Time.timeScale && (distanceToStart <= this.tapMaxTouchMoveDistance))
 						{
 							// finger was let up in the same spot as it was pressed down, that's a tap
 							this.tapped = true;
