@@ -80,38 +80,38 @@ public class LevelResultWpnList : UnityEngine.MonoBehaviour
 				var j = 0;
 				while (j < value)
 				{
-					var flag = -1;
-					while ((flag < 0))
+					var weaponIndex = -1;
+					while ((weaponIndex < 0))
 					{
 						var k = 0;
 						while (k < acqProbability.Length)
 						{
 							if (((UnityEngine.Random.value < acqProbability[k])))
 							{
-								flag = k;
+								weaponIndex = k;
 							}
 							k++;
 						}
 					}
-					gotWeapons.Add(weapons[flag]);
-					UnityEngine.MonoBehaviour.print(RuntimeServices.op_Addition("Got ", weapons[flag].name));
-					var flag2 = false;
-					var lastLevel = UnityEngine.PlayerPrefs.GetInt(weapons[flag].name, 0);
+					gotWeapons.Add(weapons[weaponIndex]);
+					UnityEngine.MonoBehaviour.print(RuntimeServices.op_Addition("Got ", weapons[weaponIndex].name));
+					var isNew = false;
+					var lastLevel = UnityEngine.PlayerPrefs.GetInt(weapons[weaponIndex].name, 0);
 					if ((lastLevel == 0))
 					{
-						flag2 = true;
+						isNew = true;
 					}
-					newIndicators.Add(flag2);
-					var flag3 = false;
-					var currentGotWpnLevel = weapons[flag].CheckWeaponLevel(lastLevel);
-					var nextGotWpnLevel = weapons[flag].CheckWeaponLevel((lastLevel + 1));
+					newIndicators.Add(isNew);
+					var isLevelUp = false;
+					var currentGotWpnLevel = weapons[weaponIndex].CheckWeaponLevel(lastLevel);
+					var nextGotWpnLevel = weapons[weaponIndex].CheckWeaponLevel((lastLevel + 1));
 					if ((currentGotWpnLevel != nextGotWpnLevel))
 					{
-						flag3 = true;
+						isLevelUp = true;
 					}
-					lvupIndicators.Add(flag3);
-					UnityEngine.PlayerPrefs.SetInt(weapons[flag].name, (lastLevel + 1));
-					if (flag2)
+					lvupIndicators.Add(isLevelUp);
+					UnityEngine.PlayerPrefs.SetInt(weapons[weaponIndex].name, (lastLevel + 1));
+					if (isNew)
 					{
 						var RandomWeaponGotNumber = UnityEngine.PlayerPrefs.GetInt("RandomWeaponGotNumber", 0);
 						RandomWeaponGotNumber++;
@@ -122,61 +122,61 @@ public class LevelResultWpnList : UnityEngine.MonoBehaviour
 			}
 		}
 		UnityEngine.GameObject item;
-		var i1 = 0;
-		while (i1 < acqDecidedWeapon.Count)
+		var decidedIndex = 0;
+		while (decidedIndex < acqDecidedWeapon.Count)
 		{
-			item = (acqDecidedWeapon[i1] as UnityEngine.GameObject);
+			item = (acqDecidedWeapon[decidedIndex]);
 			var weapon = (item.GetComponent(typeof(WeaponCommon)) as WeaponCommon);
 			gotWeapons.Add(weapon);
 			UnityEngine.MonoBehaviour.print(RuntimeServices.op_Addition("Got Decided ", weapon.name));
-			var flag2 = false;
+			var isNew = false;
 			var lastLevel = UnityEngine.PlayerPrefs.GetInt(weapon.name, 0);
 			if ((lastLevel == 0))
 			{
-				flag2 = true;
+				isNew = true;
 			}
-			newIndicators.Add(flag2);
-			var flag3 = false;
+			newIndicators.Add(isNew);
+			var isLevelUp = false;
 			var currentGotWpnLevel = weapon.CheckWeaponLevel(lastLevel);
 			var nextGotWpnLevel = weapon.CheckWeaponLevel((lastLevel + 1));
 			if ((currentGotWpnLevel != nextGotWpnLevel))
 			{
-				flag3 = true;
+				isLevelUp = true;
 			}
-			lvupIndicators.Add(flag3);
+			lvupIndicators.Add(isLevelUp);
 			UnityEngine.PlayerPrefs.SetInt(weapon.name, (lastLevel + 1));
-			i1++;
+			decidedIndex++;
 		}
-		System.Int32 i2;
-		i2 = 0;
-		while (i2 < gotWeapons.Count)
+		System.Int32 gotIndex;
+		gotIndex = 0;
+		while (gotIndex < gotWeapons.Count)
 		{
-			var pos = new UnityEngine.Vector3(0, (-1.2f * i2), 0);
+			var pos = new UnityEngine.Vector3(0, (-1.2f * gotIndex), 0);
 			var nameObj = (RuntimeServices.Coerce(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Name Plate Weapon")), typeof(UnityEngine.GameObject)) as UnityEngine.GameObject);
 			nameObj.transform.parent = this.transform;
 			nameObj.transform.localPosition = pos;
 			nameObj.transform.localEulerAngles = new UnityEngine.Vector3(0, 180, 0);
-			nameObj.renderer.material.mainTexture = gotWeapons[i2].nameTextures[language];
+			nameObj.renderer.material.mainTexture = gotWeapons[gotIndex].nameTextures[language];
 			UnityEngine.GameObject plate = null;
-			if ((newIndicators[i2]))
+			if ((newIndicators[gotIndex]))
 			{
-				pos = new UnityEngine.Vector3(-4.0f, (-0.3f - (1.2f * i2)), 0);
+				pos = new UnityEngine.Vector3(-4.0f, (-0.3f - (1.2f * gotIndex)), 0);
 				plate = (RuntimeServices.Coerce(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("New Plate")), typeof(UnityEngine.GameObject)) as UnityEngine.GameObject);
 			}
-			else if ((lvupIndicators[i2]))
+			else if ((lvupIndicators[gotIndex]))
 			{
-				pos = new UnityEngine.Vector3(-4.0f, (-0.3f - (1.2f * i2)), 0);
+				pos = new UnityEngine.Vector3(-4.0f, (-0.3f - (1.2f * gotIndex)), 0);
 				plate = (RuntimeServices.Coerce(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("LVUP Plate")), typeof(UnityEngine.GameObject)) as UnityEngine.GameObject);
 			}
 			else
 			{
-				pos = new UnityEngine.Vector3(-4.0f, (-0.3f - (1.2f * i2)), 0);
+				pos = new UnityEngine.Vector3(-4.0f, (-0.3f - (1.2f * gotIndex)), 0);
 				plate = (RuntimeServices.Coerce(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("EXP Plate")), typeof(UnityEngine.GameObject)) as UnityEngine.GameObject);
 			}
 			plate.transform.parent = this.transform;
 			plate.transform.localPosition = pos;
 			plate.transform.localEulerAngles = new UnityEngine.Vector3(0, 180, 0);
-			i2++;
+			gotIndex++;
 		}
 		// acq shield
 		var shield_point = UnityEngine.PlayerPrefs.GetInt("ShieldPoint", 30);
@@ -185,14 +185,14 @@ public class LevelResultWpnList : UnityEngine.MonoBehaviour
 		var classSkin = (UnityEngine.Resources.Load("Class Skin") as UnityEngine.GameObject);
 		var skins = ((ClassSkin)classSkin.GetComponent(typeof(ClassSkin))).skins;
 		var skinNum = 0;
-		var i3 = 1;
-		while (i3 < skins.Length)
+		var skinIndex = 1;
+		while (skinIndex < skins.Length)
 		{
-			if ((UnityEngine.PlayerPrefs.GetInt(skins[i3].skinName, 0) > 0))
+			if ((UnityEngine.PlayerPrefs.GetInt(skins[skinIndex].skinName, 0) > 0))
 			{
 				skinNum++;
 			}
-			i3++;
+			skinIndex++;
 		}
 		max_sp = (max_sp + (skinNum * 50));
 		if ((UnityEngine.PlayerPrefs.GetInt("Level5-1", -1) >= 0))

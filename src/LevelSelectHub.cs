@@ -36,8 +36,8 @@ public class LevelSelectHub : MonoBehaviour {
 				{
 					var rank = PlayerPrefs.GetInt(firstClearLevelJumpFrom[i],-1);
 					var key = firstClearLevelJumpFrom[i] + "_Jumped" ;
-					var flag = PlayerPrefs.GetInt(key,-1);
-					if( rank >= 0 && flag == -1 )
+					var jumped = PlayerPrefs.GetInt(key,-1);
+					if( rank >= 0 && jumped == -1 )
 					{
 						PlayerPrefs.SetInt(key,1);
 						PlayerPrefs.SetString("CurrentLevel", currentLevelAfterJumpTo[i] );

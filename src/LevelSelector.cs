@@ -14,11 +14,11 @@ public class LevelSelector : MonoBehaviour {
 
 	public void Awake() 
 	{
-		var camera = GameObject.FindWithTag("MainCamera");
+		var mainCamera = GameObject.FindWithTag("MainCamera");
 		// Moves the selector along its direction from the camera to exactly 40 units away.
-		var modifyPos = transform.position - camera.transform.position ;
+		var modifyPos = transform.position - mainCamera.transform.position ;
 		modifyPos.Normalize() ;
-		transform.position = camera.transform.position + modifyPos * 40.0f ;
+		transform.position = mainCamera.transform.position + modifyPos * 40.0f ;
 
 		var rank = PlayerPrefs.GetInt(levelName, -1);
 		var particle = GetComponent(typeof(ParticleSystem)) as ParticleSystem ;

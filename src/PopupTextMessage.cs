@@ -8,16 +8,16 @@ using System.Collections;
 public class PopupTextMessage : MonoBehaviour {
 	public float delay;
 	public float display = 3.0f;
-	private string text;
+	private string message;
 
 public IEnumerator Start () {
-	text = this.guiText.text;
+	message = this.guiText.text;
 	// The text is blank at first, shows after delay seconds, and blanks again after display
 	// seconds. Two spaces stand for blank.
 	this.guiText.text = "  ";
 
 	yield return new WaitForSeconds(delay);
-	this.guiText.text = text;
+	this.guiText.text = message;
 	yield return new WaitForSeconds(display);
 	this.guiText.text = "  ";
 }

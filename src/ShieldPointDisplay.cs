@@ -43,14 +43,14 @@ public class ShieldPointDisplay : MonoBehaviour
             shieldPoint = 9999;
         }
 
-        int num = (int)(shieldPoint / 1000);
-        int num2 = (int)((shieldPoint - num * 1000) / 100);
-        int num3 = (int)((shieldPoint - num * 1000 - num2 * 100) / 10);
-        int num4 = (int)(shieldPoint - num * 1000 - num2 * 100 - num3 * 10);
-        digits[0].texture = digitTex[num4];
-        digits[1].texture = digitTex[num3];
-        digits[2].texture = digitTex[num2];
-        digits[3].texture = digitTex[num];
+        int thousands = (shieldPoint / 1000);
+        int hundreds = ((shieldPoint - thousands * 1000) / 100);
+        int tens = ((shieldPoint - thousands * 1000 - hundreds * 100) / 10);
+        int ones = (shieldPoint - thousands * 1000 - hundreds * 100 - tens * 10);
+        digits[0].texture = digitTex[ones];
+        digits[1].texture = digitTex[tens];
+        digits[2].texture = digitTex[hundreds];
+        digits[3].texture = digitTex[thousands];
     }
 
     public virtual void Main()

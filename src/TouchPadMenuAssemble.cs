@@ -113,7 +113,7 @@ public class TouchPadMenuAssemble : UnityEngine.MonoBehaviour {
             weaponName1 = UnityEngine.PlayerPrefs.GetString("Weapon 1 Name", "Weapon Spear A");
             string weaponName2;
             weaponName2 = UnityEngine.PlayerPrefs.GetString("Weapon 2 Name", "Weapon Arrow A");
-            StartCoroutine(AttackWeapon(weaponName1));
+            StartCoroutine(AttachWeapon(weaponName1));
             selectedWeapon1 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Weapon Select 1")) as UnityEngine.GameObject;
             selectedWeapon2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Weapon Select 2")) as UnityEngine.GameObject;
             // On first run both default weapons are marked owned. This must happen before the
@@ -276,7 +276,7 @@ public class TouchPadMenuAssemble : UnityEngine.MonoBehaviour {
                     texButtonAttack2.texture = texDeactiveAttack2;
                     string weaponName1;
                     weaponName1 = UnityEngine.PlayerPrefs.GetString("Weapon 1 Name", "Weapon Spear A");
-                    StartCoroutine(AttackWeapon(weaponName1));
+                    StartCoroutine(AttachWeapon(weaponName1));
                     sound.Play();
                 }
             }
@@ -287,7 +287,7 @@ public class TouchPadMenuAssemble : UnityEngine.MonoBehaviour {
                     texButtonAttack2.texture = texActiveAttack2[language];
                     string weaponName2;
                     weaponName2 = UnityEngine.PlayerPrefs.GetString("Weapon 2 Name", "Weapon Arrow A");
-                    StartCoroutine(AttackWeapon(weaponName2));
+                    StartCoroutine(AttachWeapon(weaponName2));
                     sound.Play();
                 }
             }
@@ -319,8 +319,8 @@ public class TouchPadMenuAssemble : UnityEngine.MonoBehaviour {
                     UnityEngine.RaycastHit hit;
                     if ((UnityEngine.Physics.Raycast(ray, out hit, UnityEngine.Mathf.Infinity) && (hit.transform != null))) {
                         var weaponSelector = (hit.collider.gameObject.GetComponent(typeof(WeaponSelector)) as WeaponSelector);
-                        if ((((weaponSelector != null) && (weaponSelector.weapon != null)) && (weaponSelector as WeaponSelector).isPossessed)) {
-                            StartCoroutine(AttackWeapon(weaponSelector.weapon.gameObject.name));
+                        if ((((weaponSelector != null) && (weaponSelector.weapon != null)) && weaponSelector.isPossessed)) {
+                            StartCoroutine(AttachWeapon(weaponSelector.weapon.gameObject.name));
                             // A pick goes to the active slot. Nothing stops the same weapon being
                             // saved in both slots.
                             if ((activeWeaponNum == 1)) {
@@ -379,7 +379,7 @@ public class TouchPadMenuAssemble : UnityEngine.MonoBehaviour {
     /// <summary>
     /// Swaps the preview weapon on the character. weaponName must be a Resources path.
     /// </summary>
-    public virtual System.Collections.IEnumerator AttackWeapon(string weaponName) {
+    public virtual System.Collections.IEnumerator AttachWeapon(string weaponName) {
             if (attachingWeapon != null) {
                 UnityEngine.Object.Destroy(attachingWeapon);
             }

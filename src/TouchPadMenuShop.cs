@@ -34,7 +34,7 @@ public void OnEnable () {
 }
 
 public void Start() {
-    bool y = true;
+    bool activeState = true;
     touchZone.x = 0;
     touchZone.y = 0;
     touchZone.width = Screen.width;
@@ -46,7 +46,7 @@ public void Start() {
      for(int i=0;i<shopItems.Length;i++){
      // Only active items are placed and counted, one slot each, so an inactive item leaves no
      // gap. For example, the third active item sits at y = -0.1 - 1.2 * 2 = -2.5.
-     if(shopItems[i].gameObject.active==y){
+     if(shopItems[i].gameObject.active==activeState){
     	Vector3 pos = new Vector3(0, -0.1f - 1.2f * itemCount, 0);
     	shopItems[i].transform.localPosition = pos;
     	shopItems[i].transform.localEulerAngles = new Vector3(0, 180, 0);
