@@ -48,10 +48,10 @@ public class ClickChangeGUISize : MonoBehaviour {
 			// The factor is 1 + step * 0.5, giving 1, 1.5 or 2. It is sent only to root objects
 			// because BroadcastMessage also reaches their children, and objects without ResizeGUI
 			// are ignored.
-			foreach (GameObject obj in objects) {
+			foreach (GameObject sceneObject in objects) {
 			//親オブジェクトの変更を実行する
-				if(obj && obj.transform.parent == null)
-					obj.gameObject.BroadcastMessage("ResizeGUI",1+sizex05*0.5f,SendMessageOptions.DontRequireReceiver);
+				if(sceneObject && sceneObject.transform.parent == null)
+					sceneObject.gameObject.BroadcastMessage("ResizeGUI",1+sizex05*0.5f,SendMessageOptions.DontRequireReceiver);
 			}
 		}
 

@@ -13,8 +13,8 @@ using UnityEngine;
 
 public void Start () {
 	sound = gameObject.GetComponent(typeof(AudioSource)) as AudioSource;
-	foreach(GUITexture button in configButtons)
-		button.gameObject.active = false;
+	foreach(GUITexture configButton in configButtons)
+		configButton.gameObject.active = false;
 	
 	backButton.gameObject.active = false;
 }
@@ -39,14 +39,14 @@ public void Update () {
 public void ConfigMode(){
 	//コンフィグ状態はコンフィグ用ボタンを表示して、通常用オブジェクトとボタンを非表示にする
 	sound.Play();
-	foreach(GUITexture button in configButtons)
-		button.gameObject.active = true;
+	foreach(GUITexture configButton in configButtons)
+		configButton.gameObject.active = true;
 		
-	foreach(GUITexture button in notConfigButtons)
-		button.gameObject.active = false;
+	foreach(GUITexture notConfigButton in notConfigButtons)
+		notConfigButton.gameObject.active = false;
 
-	foreach(GameObject obj in notConfigObjects)
-		obj.active = false;
+	foreach(GameObject notConfigObject in notConfigObjects)
+		notConfigObject.active = false;
 	
 	// With button disabled, the enabled check in Update fails, so pressing it again cannot
 	// re-enter config mode.
@@ -56,14 +56,14 @@ public void ConfigMode(){
 public void NormalMode(){
 	sound.Play();
 	//通常状態はコンフィグ用ボタンを非表示にして、通常用オブジェクトとボタンを表示する
-	foreach(GUITexture button in configButtons)
-		button.gameObject.active = false;
+	foreach(GUITexture configButton in configButtons)
+		configButton.gameObject.active = false;
 	
-	foreach(GUITexture button in notConfigButtons)
-		button.gameObject.active = true;
+	foreach(GUITexture notConfigButton in notConfigButtons)
+		notConfigButton.gameObject.active = true;
 
-	foreach(GameObject obj in notConfigObjects)
-		obj.active = true;
+	foreach(GameObject notConfigObject in notConfigObjects)
+		notConfigObject.active = true;
 	
 	this.button.enabled = true;//通常状態に戻ったとき、ボタンのタッチ判定を復活させる
 	backButton.gameObject.active = false;

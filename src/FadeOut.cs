@@ -32,9 +32,8 @@ public class FadeOut : MonoBehaviour
     {
         fadeOutTexture = GetComponent<GUITexture>();
         if (gameObject.GetComponent(typeof(FadeIn)) == null) {
-            float num = 0.6f;
             var color = fadeOutTexture.color;
-            color.a = num;
+            color.a = 0.6f;
             fadeOutTexture.color = color;
         }
     }
@@ -48,18 +47,16 @@ public class FadeOut : MonoBehaviour
 
         // Alpha falls linearly; at the default rate of 1 per second, 0.6 reaches zero in 0.6
         // seconds.
-        double num = fadeOutTexture.color.a - fadeoutRate * Time.deltaTime;
         var color = fadeOutTexture.color;
-        color.a = (float)num;
+        color.a = (float)(fadeOutTexture.color.a - fadeoutRate * Time.deltaTime);
         fadeOutTexture.color = color;
         if (!(fadeOutTexture.color.a < 0)) {
             return;
         }
 
-        float num3 = 0;
-        var color2 = fadeOutTexture.color;
-        color2.a = num3;
-        fadeOutTexture.color = color2;
+        var clearColor = fadeOutTexture.color;
+        clearColor.a = 0;
+        fadeOutTexture.color = clearColor;
         if (destroyAfterFadeOut) {
             UnityEngine.Object.Destroy(gameObject);
         }

@@ -27,9 +27,8 @@ public class FadeOutRealTime : MonoBehaviour
     public virtual void OnEnable()
     {
         fadeOutTexture = GetComponent<GUITexture>();
-        float num = 0.5f;
         var color = fadeOutTexture.color;
-        color.a = num;
+        color.a = 0.5f;
         fadeOutTexture.color = color;
         iTween.ColorTo(gameObject, iTween.Hash(new object[]
         {

@@ -14,8 +14,7 @@ public class GUIScaleSize : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        float num = 1 + PlayerPrefs.GetInt("GUISize", 0) * 0.5f;
-        ResizeGUI(num);
+        ResizeGUI(1 + PlayerPrefs.GetInt("GUISize", 0) * 0.5f);
     }
 
     public virtual void Update()

@@ -23,15 +23,14 @@ public class GUITextureSize : MonoBehaviour
     /// </summary>
     public virtual void OnEnable()
     {
-        GUITexture guiTexture;
+        GUITexture texture;
         if (!initialized) {
-            guiTexture = (GUITexture)GetComponent(typeof(GUITexture));
-            baseRect = guiTexture.pixelInset;
+            texture = (GUITexture)GetComponent(typeof(GUITexture));
+            baseRect = texture.pixelInset;
             initialized = true;
         }
 
-        float num = 1 + PlayerPrefs.GetInt("GUISize", 0) * 0.5f;
-        ResizeGUI(num);
+        ResizeGUI(1 + PlayerPrefs.GetInt("GUISize", 0) * 0.5f);
     }
 
     public virtual void Start()
@@ -44,7 +43,7 @@ public class GUITextureSize : MonoBehaviour
 
     public virtual void ResizeGUI(float size)
     {
-        var gUITexture = (GUITexture)GetComponent(typeof(GUITexture));
+        var texture = (GUITexture)GetComponent(typeof(GUITexture));
         // Caps the height so minMarginHeight pixels of screen stay free; base height 300, size 2,
         // screen 640 and margin 100 give size 540 / 300 = 1.8.
         if (baseRect.height * size > Screen.height - minMarginHeight) {
@@ -52,22 +51,12 @@ public class GUITextureSize : MonoBehaviour
         }
 
         // Position and size share one factor, so the rect keeps its aspect.
-        float num = baseRect.x * size;
-        var pixelInset = gUITexture.pixelInset;
-        pixelInset.x = num;
-        gUITexture.pixelInset = pixelInset;
-        float num3 = baseRect.y * size;
-        var pixelInset2 = gUITexture.pixelInset;
-        pixelInset2.y = num3;
-        gUITexture.pixelInset = pixelInset2;
-        float num5 = baseRect.width * size;
-        var pixelInset3 = gUITexture.pixelInset;
-        pixelInset3.width = num5;
-        gUITexture.pixelInset = pixelInset3;
-        float num7 = baseRect.height * size;
-        var pixelInset4 = gUITexture.pixelInset;
-        pixelInset4.height = num7;
-        gUITexture.pixelInset = pixelInset4;
+        var pixelInset = texture.pixelInset;
+        pixelInset.x = baseRect.x * size;
+        pixelInset.y = baseRect.y * size;
+        pixelInset.width = baseRect.width * size;
+        pixelInset.height = baseRect.height * size;
+        texture.pixelInset = pixelInset;
     }
 
     public virtual void Main()

@@ -17,9 +17,9 @@ public class LangChangeGUITexture : MonoBehaviour
     /// </summary>
     public virtual void OnEnable()
     {
-        int @int = PlayerPrefs.GetInt("Language", 0);
-        if (@int < langTexture.Length) {
-            guiTexture.texture = langTexture[@int];
+        int language = PlayerPrefs.GetInt("Language", 0);
+        if (language < langTexture.Length) {
+            guiTexture.texture = langTexture[language];
         }
     }
 

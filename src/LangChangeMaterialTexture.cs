@@ -18,9 +18,9 @@ public class LangChangeMaterialTexture : MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
-        int @int = PlayerPrefs.GetInt("Language", 0);
-        if (@int < langTexture.Length) {
-            renderer.material.mainTexture = langTexture[@int];
+        int language = PlayerPrefs.GetInt("Language", 0);
+        if (language < langTexture.Length) {
+            renderer.material.mainTexture = langTexture[language];
         }
     }
 

@@ -18,9 +18,9 @@ public class LangChangeNGUISprite : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        int @int = PlayerPrefs.GetInt("Language", 0);
-        if (@int < langSpriteName.Length) {
-            ((UISprite)gameObject.GetComponent(typeof(UISprite))).spriteName = langSpriteName[@int];
+        int language = PlayerPrefs.GetInt("Language", 0);
+        if (language < langSpriteName.Length) {
+            ((UISprite)gameObject.GetComponent(typeof(UISprite))).spriteName = langSpriteName[language];
         }
     }
 

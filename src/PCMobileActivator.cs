@@ -13,9 +13,9 @@ public class PCMobileActivator : MonoBehaviour
 	/// Always chooses the PC controls and hides the mobile ones.
 	/// </summary>
 	public void OnEnable () {
-		if((bool)forMobile)
+		if(forMobile)
 			forMobile.SetActiveRecursively(false);
-		if((bool)forPC)
+		if(forPC)
 			forPC.SetActiveRecursively(true);
 	}
 }

@@ -38,25 +38,21 @@ public class PopupCaption : MonoBehaviour
     {
         texture = GetComponent<GUITexture>();
         originalInset = texture.pixelInset;
-        int num = 2;
         var pixelInset = texture.pixelInset;
-        pixelInset.height = num;
-        texture.pixelInset = pixelInset;
+        pixelInset.height = 2;
         // Vertical centre is y + height / 2; y 100 and height 60 put the strip at 130.
-        float num2 = originalInset.y + originalInset.height * 0.5f;
-        var pixelInset2 = texture.pixelInset;
-        pixelInset2.y = num2;
-        texture.pixelInset = pixelInset2;
+        pixelInset.y = originalInset.y + originalInset.height * 0.5f;
+        texture.pixelInset = pixelInset;
         // The limits, rates and target rect are scaled by GUISize so the animation keeps its
         // shape; the strip itself was placed from the unscaled rect.
-        float num3 = 1 + PlayerPrefs.GetInt("GUISize", 0) * 0.5f;
-        maxXscale = (int)(maxXscale * num3);
-        xScaleRate = (int)(xScaleRate * num3);
-        yScaleRate = (int)(yScaleRate * num3);
-        originalInset.x *= num3;
-        originalInset.y *= num3;
-        originalInset.width *= num3;
-        originalInset.height *= num3;
+        float sizeScale = 1 + PlayerPrefs.GetInt("GUISize", 0) * 0.5f;
+        maxXscale = (int)(maxXscale * sizeScale);
+        xScaleRate = (int)(xScaleRate * sizeScale);
+        yScaleRate = (int)(yScaleRate * sizeScale);
+        originalInset.x *= sizeScale;
+        originalInset.y *= sizeScale;
+        originalInset.width *= sizeScale;
+        originalInset.height *= sizeScale;
     }
 
     public virtual void Update()
@@ -73,50 +69,42 @@ public class PopupCaption : MonoBehaviour
         if (!shrinkFlag) {
             // Width grows at xScaleRate per second while x moves left by half that, so the caption
             // widens about its centre. At 512 per second, 256 to 512 wide takes 0.5 seconds.
-            float num = texture.pixelInset.width + xScaleRate * Time.deltaTime;
-            var pixelInset = texture.pixelInset;
-            pixelInset.width = num;
-            texture.pixelInset = pixelInset;
-            float num2 = texture.pixelInset.x - xScaleRate * Time.deltaTime * 0.5f;
-            var pixelInset2 = texture.pixelInset;
-            pixelInset2.x = num2;
-            texture.pixelInset = pixelInset2;
+            var widthInset = texture.pixelInset;
+            widthInset.width = texture.pixelInset.width + xScaleRate * Time.deltaTime;
+            texture.pixelInset = widthInset;
+            var xInset = texture.pixelInset;
+            xInset.x = texture.pixelInset.x - xScaleRate * Time.deltaTime * 0.5f;
+            texture.pixelInset = xInset;
             // Past maxXscale the width is clamped and the shrink phase begins.
             if (texture.pixelInset.width > maxXscale) {
-                float num3 = maxXscale;
-                var pixelInset3 = texture.pixelInset;
-                pixelInset3.width = num3;
-                texture.pixelInset = pixelInset3;
+                var maxWidthInset = texture.pixelInset;
+                maxWidthInset.width = maxXscale;
+                texture.pixelInset = maxWidthInset;
                 shrinkFlag = true;
             }
         }
         else {
             // Shrinking mirrors growth about the centre; the height starts opening yWait seconds
             // after shrinking begins.
-            float num4 = texture.pixelInset.width - xScaleRate * Time.deltaTime;
-            var pixelInset4 = texture.pixelInset;
-            pixelInset4.width = num4;
-            texture.pixelInset = pixelInset4;
-            float num5 = texture.pixelInset.x + xScaleRate * Time.deltaTime * 0.5f;
-            var pixelInset5 = texture.pixelInset;
-            pixelInset5.x = num5;
-            texture.pixelInset = pixelInset5;
+            var widthInset = texture.pixelInset;
+            widthInset.width = texture.pixelInset.width - xScaleRate * Time.deltaTime;
+            texture.pixelInset = widthInset;
+            var xInset = texture.pixelInset;
+            xInset.x = texture.pixelInset.x + xScaleRate * Time.deltaTime * 0.5f;
+            texture.pixelInset = xInset;
             yWait -= Time.deltaTime;
             // Height grows at yScaleRate per second, centred, and is clamped to the target height.
             if (yWait < 0 && texture.pixelInset.height < originalInset.height) {
-                float num14 = texture.pixelInset.height + yScaleRate * Time.deltaTime;
-                var pixelInset6 = texture.pixelInset;
-                pixelInset6.height = num14;
-                texture.pixelInset = pixelInset6;
-                float num15 = texture.pixelInset.y - yScaleRate * Time.deltaTime * 0.5f;
-                var pixelInset7 = texture.pixelInset;
-                pixelInset7.y = num15;
-                texture.pixelInset = pixelInset7;
+                var heightInset = texture.pixelInset;
+                heightInset.height = texture.pixelInset.height + yScaleRate * Time.deltaTime;
+                texture.pixelInset = heightInset;
+                var yInset = texture.pixelInset;
+                yInset.y = texture.pixelInset.y - yScaleRate * Time.deltaTime * 0.5f;
+                texture.pixelInset = yInset;
                 if (texture.pixelInset.height > originalInset.height) {
-                    float num10 = originalInset.height;
-                    var pixelInset8 = texture.pixelInset;
-                    pixelInset8.height = num10;
-                    texture.pixelInset = pixelInset8;
+                    var maxHeightInset = texture.pixelInset;
+                    maxHeightInset.height = originalInset.height;
+                    texture.pixelInset = maxHeightInset;
                 }
             }
 
@@ -126,10 +114,9 @@ public class PopupCaption : MonoBehaviour
                 return;
             }
 
-            float num12 = originalInset.width;
-            var pixelInset9 = texture.pixelInset;
-            pixelInset9.width = num12;
-            texture.pixelInset = pixelInset9;
+            var finalWidthInset = texture.pixelInset;
+            finalWidthInset.width = originalInset.width;
+            texture.pixelInset = finalWidthInset;
             finished = true;
         }
     }

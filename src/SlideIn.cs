@@ -14,7 +14,7 @@ public class SlideIn : MonoBehaviour
 
     private Vector2 endPosition;
 
-    private GUITexture fadeInTexture;
+    private GUITexture slideInTexture;
 
     private double elapsedTime;
 
@@ -29,15 +29,14 @@ public class SlideIn : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        fadeInTexture = GetComponent<GUITexture>();
-        endPosition.x = fadeInTexture.pixelInset.x;
-        endPosition.y = fadeInTexture.pixelInset.y;
+        slideInTexture = GetComponent<GUITexture>();
+        endPosition.x = slideInTexture.pixelInset.x;
+        endPosition.y = slideInTexture.pixelInset.y;
         firstPosition = endPosition;
-        firstPosition.x = endPosition.x - fadeInTexture.pixelInset.width;
-        float num = firstPosition.x;
-        var pixelInset = fadeInTexture.pixelInset;
-        pixelInset.x = num;
-        fadeInTexture.pixelInset = pixelInset;
+        firstPosition.x = endPosition.x - slideInTexture.pixelInset.width;
+        var pixelInset = slideInTexture.pixelInset;
+        pixelInset.x = firstPosition.x;
+        slideInTexture.pixelInset = pixelInset;
     }
 
     public virtual void Update()
@@ -50,16 +49,12 @@ public class SlideIn : MonoBehaviour
         // Mathf.Lerp clamps t to 0..1, so after slideinTime the texture rests at its end; halfway
         // through a 1-second slide it is half a width short. y stays put since both ends share it.
         elapsedTime += Time.deltaTime;
-        float num = Mathf.Lerp(firstPosition.x, endPosition.x,
+        var pixelInset = slideInTexture.pixelInset;
+        pixelInset.x = Mathf.Lerp(firstPosition.x, endPosition.x,
             (float)(elapsedTime / slideinTime));
-        var pixelInset = fadeInTexture.pixelInset;
-        pixelInset.x = num;
-        fadeInTexture.pixelInset = pixelInset;
-        float num2 = Mathf.Lerp(firstPosition.y, endPosition.y,
+        pixelInset.y = Mathf.Lerp(firstPosition.y, endPosition.y,
             (float)(elapsedTime / slideinTime));
-        var pixelInset2 = fadeInTexture.pixelInset;
-        pixelInset2.y = num2;
-        fadeInTexture.pixelInset = pixelInset2;
+        slideInTexture.pixelInset = pixelInset;
     }
 
     public virtual void Main()

@@ -23,9 +23,7 @@ public class TapChangeMaterialTexture : MonoBehaviour
 
     public virtual void Start()
     {
-        int @int = PlayerPrefs.GetInt("Language", 0);
-        int num = firstCount = @int;
-        count = num;
+        count = firstCount = PlayerPrefs.GetInt("Language", 0);
         // The saved language index must be below langTexture.Length.
         renderer.material.mainTexture = langTexture[count];
     }
@@ -33,11 +31,11 @@ public class TapChangeMaterialTexture : MonoBehaviour
     public virtual void Update()
     {
         var ray = cam.ScreenPointToRay(Input.mousePosition);
-        var obj = default(RaycastHit);
+        var hit = default(RaycastHit);
         // Only a press whose ray first hits this object's own collider counts.
-        if (Input.GetMouseButtonDown(0) && Physics.Raycast(ray, out obj,
-                float.PositiveInfinity) && obj.transform != null &&
-            obj.collider.gameObject == gameObject) {
+        if (Input.GetMouseButtonDown(0) && Physics.Raycast(ray, out hit,
+                float.PositiveInfinity) && hit.transform != null &&
+            hit.collider.gameObject == gameObject) {
             // Each tap steps by langNum and wraps back to the saved language's texture; with
             // langNum 2, four textures and language 1, taps show 3, 1, 3.
             count += langNum;
