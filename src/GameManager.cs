@@ -1,4 +1,4 @@
-// The game's state kept across scenes (score, boost, the level's pickups), rebuilt from its callers.
+// The game's state kept across scenes (score, boost, the level's pickups).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,9 +31,9 @@ public class GameManager : MonoBehaviour
 		{
 			if (!instance)
 			{
-				GameObject obj = new GameObject("Game Manager");
-				DontDestroyOnLoad(obj);
-				instance = (GameManager)obj.AddComponent(typeof(GameManager));
+				GameObject managerObject = new GameObject("Game Manager");
+				DontDestroyOnLoad(managerObject);
+				instance = (GameManager)managerObject.AddComponent(typeof(GameManager));
 			}
 			return instance;
 		}

@@ -1,4 +1,4 @@
-// The scene's one shared copy of each "Global ..." particle prefab, rebuilt from its callers.
+// The scene's one shared copy of each "Global ..." particle prefab.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,9 +27,9 @@ public class GlobalParticleManager : MonoBehaviour
 		GlobalParticleSystem copy;
 		if (!copies.TryGetValue(prefab, out copy) || !copy)
 		{
-			GameObject obj = (GameObject)Instantiate(prefab);
-			copy = (GlobalParticleSystem)obj.GetComponent(typeof(GlobalParticleSystem));
-			if (!copy) copy = (GlobalParticleSystem)obj.AddComponent(typeof(GlobalParticleSystem));
+			GameObject copyObject = (GameObject)Instantiate(prefab);
+			copy = (GlobalParticleSystem)copyObject.GetComponent(typeof(GlobalParticleSystem));
+			if (!copy) copy = (GlobalParticleSystem)copyObject.AddComponent(typeof(GlobalParticleSystem));
 			copies[prefab] = copy;
 		}
 		return copy;

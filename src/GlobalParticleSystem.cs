@@ -1,4 +1,4 @@
-// The component on the "Global ..." particle prefabs, rebuilt from its callers.
+// The component on the "Global ..." particle prefabs.
 using System;
 using UnityEngine;
 

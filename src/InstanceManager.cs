@@ -1,4 +1,4 @@
-// The scene's pool of shots, effects and items, rebuilt from its callers.
+// The scene's pool of shots, effects and items.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,14 +19,14 @@ public class InstanceManager : MonoBehaviour
 	{
 		if (!entity)
 		{
-			GameObject obj = GameObject.FindWithTag("Instance Manager");
-			if (!obj)
+			GameObject managerObject = GameObject.FindWithTag("Instance Manager");
+			if (!managerObject)
 			{
-				obj = new GameObject("Instance Manager");
-				obj.tag = "Instance Manager";
+				managerObject = new GameObject("Instance Manager");
+				managerObject.tag = "Instance Manager";
 			}
-			entity = (InstanceManager)obj.GetComponent(typeof(InstanceManager));
-			if (!entity) entity = (InstanceManager)obj.AddComponent(typeof(InstanceManager));
+			entity = (InstanceManager)managerObject.GetComponent(typeof(InstanceManager));
+			if (!entity) entity = (InstanceManager)managerObject.AddComponent(typeof(InstanceManager));
 		}
 		return entity;
 	}
@@ -42,11 +42,11 @@ public class InstanceManager : MonoBehaviour
 		if (!pools.TryGetValue(prefab, out pool)) pools[prefab] = pool = new List<GameObject>();
 		pool.RemoveAll(o => !o);
 		// A copy returns to the pool when it is deactivated (SetActiveRecursively(false)).
-		GameObject obj = pool.Find(o => !o.active);
-		if (!obj) pool.Add(obj = (GameObject)Instantiate(prefab, pos, rot));
-		obj.transform.position = pos;
-		obj.transform.rotation = rot;
-		if (!obj.active) obj.SetActiveRecursively(true);
-		return obj;
+		GameObject copy = pool.Find(o => !o.active);
+		if (!copy) pool.Add(copy = (GameObject)Instantiate(prefab, pos, rot));
+		copy.transform.position = pos;
+		copy.transform.rotation = rot;
+		if (!copy.active) copy.SetActiveRecursively(true);
+		return copy;
 	}
 }

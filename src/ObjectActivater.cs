@@ -15,9 +15,9 @@ public class ObjectActivater : MonoBehaviour
 	public void OnEnable()
 	{
 		// 自身以外を非表示
-		foreach(GameObject obj in objects)
+		foreach(GameObject target in objects)
 		{
-			if(obj) obj.SetActiveRecursively(false);
+			if(target) target.SetActiveRecursively(false);
 		}
 	}
 	
@@ -26,9 +26,9 @@ public class ObjectActivater : MonoBehaviour
 		yield return new WaitForSeconds((float)delay);
 		
 		// 自身以外を表示
-		foreach(GameObject obj in objects)
+		foreach(GameObject target in objects)
 		{
-			if(obj) obj.SetActiveRecursively(true);
+			if(target) target.SetActiveRecursively(true);
 		}
 	}
 }

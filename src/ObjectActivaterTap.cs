@@ -20,10 +20,10 @@ public class ObjectActivaterTap : MonoBehaviour
 	public void OnEnable()
 	{
 		// 自身以外を非表示
-		foreach(GameObject obj in objects)
+		foreach(GameObject target in objects)
 		{
 			// Objects start in the opposite state so the tap visibly switches them.
-			if(obj) obj.SetActiveRecursively(!activation);
+			if(target) target.SetActiveRecursively(!activation);
 		}
 	}
 	
@@ -41,11 +41,11 @@ public class ObjectActivaterTap : MonoBehaviour
 		}
 	}
 	
-	public IEnumerator ActivateObject(GameObject obj, float delay)
+	public IEnumerator ActivateObject(GameObject target, float delay)
 	{
-		yield return new WaitForSeconds((float)delay);
+		yield return new WaitForSeconds(delay);
 		
 		// 自身以外を表示
-		obj.SetActiveRecursively(activation);
+		target.SetActiveRecursively(activation);
 	}
 }

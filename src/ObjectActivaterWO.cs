@@ -16,9 +16,9 @@ public class ObjectActivaterWO : MonoBehaviour
 	/// start can register.
 	/// </summary>
 	public IEnumerator Start() {
-		foreach(GameObject obj in objects)
+		foreach(GameObject target in objects)
 		{
-			if(obj) obj.active = false;
+			if(target) target.active = false;
 		}
 		yield return new WaitForSeconds(checkDelay);
 		StartCoroutine(EventStartCheck());
@@ -45,9 +45,9 @@ public class ObjectActivaterWO : MonoBehaviour
 		}
 		yield return new WaitForSeconds(activateDelay);
 		// 自身以外を表示
-		foreach(GameObject obj in objects)
+		foreach(GameObject target in objects)
 		{
-			if(obj) obj.active = true;
+			if(target) target.active = true;
 		}
 	}
 }

@@ -12,10 +12,10 @@ public class ObjectDestroyer : MonoBehaviour
 	public IEnumerator Start() {
 		// Missing or already destroyed entries are skipped.
 		yield return new WaitForSeconds((float)delay);
-		foreach(GameObject obj in objects)
+		foreach(GameObject target in objects)
 		{
-			if(obj)
-				Destroy(obj);
+			if(target)
+				Destroy(target);
 		}
 	}
 }

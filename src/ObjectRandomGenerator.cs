@@ -24,9 +24,9 @@ public class ObjectRandomGenerator : MonoBehaviour
 				Vector3 position = this.transform.position;
 				// Each offset is range times a value from -0.5 to 0.5, so a range of 10 gives plus
 				// or minus 5 around this position.
-				position.x += generateRange.x * ((float)Random.value-0.5f);
-				position.y += generateRange.y * ((float)Random.value-0.5f);
-				position.z += generateRange.z * ((float)Random.value-0.5f);
+				position.x += generateRange.x * (Random.value-0.5f);
+				position.y += generateRange.y * (Random.value-0.5f);
+				position.z += generateRange.z * (Random.value-0.5f);
 				InstanceManager.GetEntity().Inst(@object, position, Quaternion.identity);
 				// Rate is spawns per second; a rate of 4 waits 0.25 seconds. A rate of zero or
 				// less spawns nothing.

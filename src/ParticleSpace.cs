@@ -1,4 +1,4 @@
-// The space argument of GlobalParticleManager.Emit, rebuilt from its callers.
+// The space argument of GlobalParticleManager.Emit.
 public static class ParticleSpace
 {
 	public const int NONE = -1;

@@ -11,17 +11,17 @@ public class Preloader : MonoBehaviour
 	
 	public void Awake () {
 		preload = System.Array.ConvertAll(Resources.LoadAll("Preload", typeof(GameObject)), o => (GameObject)o);
-		foreach(GameObject obj in preload)
-			intances.Add((GameObject)Instantiate(obj, preloadPosition, Quaternion.identity));
+		foreach(GameObject prefab in preload)
+			intances.Add((GameObject)Instantiate(prefab, preloadPosition, Quaternion.identity));
 	}
 	
 	/// <summary>
 	/// Destroys the instances recorded in the list.
 	/// </summary>
 	public void OnEnable () {
-		foreach(GameObject obj in intances)
+		foreach(GameObject instance in intances)
 		{
-			Destroy(obj);
+			Destroy(instance);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// A bomb shot that leaves its shockwave where it hits, rebuilt from its callers.
+// A bomb shot that leaves its shockwave where it hits.
 using System;
 using UnityEngine;
 using Boo.Lang;

@@ -1,4 +1,4 @@
-// The Spear's shot, rebuilt from its callers.
+// The Spear's shot.
 using System;
 using UnityEngine;
 using Boo.Lang;

@@ -1,4 +1,4 @@
-// A bomb shot that homes on its target as ShotHomingLaser does, rebuilt from its callers.
+// A bomb shot that homes on its target as ShotHomingLaser does.
 using System;
 using UnityEngine;
 

@@ -33,13 +33,12 @@ public class SupportCharacterBonus : MonoBehaviour
         animation.CrossFade("IrcaRideLeave");
         yield return new WaitForSeconds(1);
         animation.CrossFade("IrcaBackward", 1.0f);
-        var leaveComp = gameObject;
         var moveLeave = new Hashtable();
         moveLeave.Add("position", new Vector3(0, 0, 10));
         moveLeave.Add("time", leaveTime);
         moveLeave.Add("easetype", iTween.EaseType.easeOutQuad);
         moveLeave.Add("orienttopath", true);
-        iTween.MoveTo(leaveComp, moveLeave);
+        iTween.MoveTo(gameObject, moveLeave);
         yield return new WaitForSeconds((float)finishTime);
         // Turns to face the origin over two seconds while the finish animation fades in.
         iTween.LookTo(gameObject, new Vector3(0, 0, 0), 2);

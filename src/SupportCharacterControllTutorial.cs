@@ -41,7 +41,6 @@ public class SupportCharacterControllTutorial : MonoBehaviour
         // Queued so the forward clip starts only after the ride-leave clip finishes rather than
         // cutting it off.
         animation.CrossFadeQueued("IrcaFoward");
-        var leaveComp = gameObject;
         var moveLeave = new Hashtable();
         moveLeave.Add("position", new Vector3(0, 0, 10));
         moveLeave.Add("time", leaveTime);
@@ -49,7 +48,7 @@ public class SupportCharacterControllTutorial : MonoBehaviour
         moveLeave.Add("orienttopath", true);
         moveLeave.Add("looktime", 1.0f);
         moveLeave.Add("lookahead", 0.1f);
-        iTween.MoveTo(leaveComp, moveLeave);
+        iTween.MoveTo(gameObject, moveLeave);
     }
     /// <summary>
     /// Handles one gate at a time. isMoving blocks a new move until MoveComp's short wait has
@@ -75,7 +74,6 @@ public class SupportCharacterControllTutorial : MonoBehaviour
             var time = (gate.transform.position.z - gate.appearZ) / gate.speed;
             // Aims 20 units short of appearZ in z.
             pos.z = (float)(gate.appearZ-20.0f);
-            var comp = gameObject;
             var move = new Hashtable();
             move.Add("position", pos);
             move.Add("time", time);
@@ -86,7 +84,7 @@ public class SupportCharacterControllTutorial : MonoBehaviour
             // iTween sends this by message name. MoveComp is a coroutine method, so whether the
             // message runs its body depends on the messaging behaviour.
             move.Add("onComplete", "MoveComp");
-            iTween.MoveTo(comp, move);
+            iTween.MoveTo(gameObject, move);
         }
 
         gateList.RemoveAt(0);
@@ -103,12 +101,11 @@ public class SupportCharacterControllTutorial : MonoBehaviour
             waitTime = 0.1f;
         } else {
             animation.CrossFade("IrcaDance2");
-            var rot = gameObject;
-            var Rotate = new Hashtable();
-            Rotate.Add("rotation", Vector3.forward);
-            Rotate.Add("time", 1.0f);
-            Rotate.Add("easetype", iTween.EaseType.easeInQuad);
-            iTween.RotateTo(rot, Rotate);
+            var rotate = new Hashtable();
+            rotate.Add("rotation", Vector3.forward);
+            rotate.Add("time", 1.0f);
+            rotate.Add("easetype", iTween.EaseType.easeInQuad);
+            iTween.RotateTo(gameObject, rotate);
             waitTime = 0.2f;
         }
         yield return new WaitForSeconds(waitTime);
@@ -134,13 +131,12 @@ public class SupportCharacterControllTutorial : MonoBehaviour
     public void GetCaptured () {
         animation.CrossFade("IrcaCaptured");
         cage.transform.parent = transform;
-        var captured = gameObject;
         var getUp = new Hashtable();
         getUp.Add("time", 5.0f);
         getUp.Add("y", 30.0f);
         getUp.Add("z", -5.0f);
         getUp.Add("easetype", iTween.EaseType.easeInQuad);
-        iTween.MoveAdd(captured, getUp);
+        iTween.MoveAdd(gameObject, getUp);
         
     }
 

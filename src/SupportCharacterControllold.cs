@@ -41,7 +41,6 @@ public class SupportCharacterControllold : MonoBehaviour
             var pos = gate.transform.position;
             var time = (gate.transform.position.z - gate.appearZ) / gate.speed;
             pos.z = (float)gate.appearZ;
-            var comp = gameObject;
             var move = new Hashtable();
             move.Add("position", pos);
             move.Add("time", time);
@@ -50,7 +49,7 @@ public class SupportCharacterControllold : MonoBehaviour
             move.Add("looktime", 1.0f);
             move.Add("lookahead", 0.1f);
             move.Add("onComplete", "MoveComp");
-            iTween.MoveTo(comp, move);
+            iTween.MoveTo(gameObject, move);
         }
 
         gateList.RemoveAt(0);
@@ -66,12 +65,11 @@ public class SupportCharacterControllold : MonoBehaviour
             waitTime = 0.1f;
         } else {
             animation.CrossFade("IrcaDance2");
-            var rot = gameObject;
-            var Rotate = new Hashtable();
-            Rotate.Add("rotation", Vector3.forward);
-            Rotate.Add("time", 1.0f);
-            Rotate.Add("easetype", iTween.EaseType.easeInQuad);
-            iTween.RotateTo(rot, Rotate);
+            var rotate = new Hashtable();
+            rotate.Add("rotation", Vector3.forward);
+            rotate.Add("time", 1.0f);
+            rotate.Add("easetype", iTween.EaseType.easeInQuad);
+            iTween.RotateTo(gameObject, rotate);
             waitTime = 0.2f;
         }
         yield return new WaitForSeconds(waitTime);
@@ -89,13 +87,12 @@ public class SupportCharacterControllold : MonoBehaviour
     public void GetCaptured () {
         animation.CrossFade("IrcaCaptured");
         cage.transform.parent = transform;
-        var captured = gameObject;
         var getUp = new Hashtable();
         getUp.Add("time", 5.0f);
         getUp.Add("y", 30.0f);
         getUp.Add("z", -5.0f);
         getUp.Add("easetype", iTween.EaseType.easeInQuad);
-        iTween.MoveAdd(captured, getUp);
+        iTween.MoveAdd(gameObject, getUp);
         
     }
 

@@ -36,7 +36,6 @@ public class SupportCharacterLevel1_7 : MonoBehaviour
         yield return new WaitForSeconds(2);
         animation.CrossFade("IrcaFoward", 0.5f);
         yield return new WaitForSeconds(0.5f);
-        var comp = gameObject;
         var move = new Hashtable();
         move.Add("position", new Vector3(2, 3, 2));
         move.Add("speed", 5.0f);
@@ -44,7 +43,7 @@ public class SupportCharacterLevel1_7 : MonoBehaviour
         move.Add("orienttopath", true);
         move.Add("looktime", 1.0f);
         move.Add("onComplete", "EscapeComp");
-        iTween.MoveTo(comp, move);
+        iTween.MoveTo(gameObject, move);
     }
     /// <summary>
     /// While the boss is active with hp above zero, a barrier is cast when counter is 0. The
@@ -52,12 +51,11 @@ public class SupportCharacterLevel1_7 : MonoBehaviour
     /// including the cast wait.
     /// </summary>
     public System.Collections.IEnumerator EscapeComp () {
-        var rot = gameObject;
-        var Rotate = new Hashtable();
-        Rotate.Add("rotation", Vector3.forward);
-        Rotate.Add("time", 1.0f);
-        Rotate.Add("easetype", iTween.EaseType.linear);
-        iTween.RotateTo(rot, Rotate);
+        var rotate = new Hashtable();
+        rotate.Add("rotation", Vector3.forward);
+        rotate.Add("time", 1.0f);
+        rotate.Add("easetype", iTween.EaseType.linear);
+        iTween.RotateTo(gameObject, rotate);
         yield return new WaitForSeconds(2);
         var counter = 0;
         while(boss.gameObject.active && boss.hp > 0) {

@@ -20,7 +20,6 @@ public class SupportCharacterLevel2_7 : MonoBehaviour
         animation["IrcaCast"].wrapMode = WrapMode.ClampForever;
         yield return new WaitForSeconds(firstDalay);
         transform.parent = ground.transform;
-        var comp = gameObject;
         var move = new Hashtable();
         move.Add("position", new Vector3(0, 30, 0));
         move.Add("time", 3.0f);
@@ -29,7 +28,7 @@ public class SupportCharacterLevel2_7 : MonoBehaviour
         move.Add("looktime", 1.0f);
         move.Add("onComplete", "CastWater");
 		move.Add("islocal", true);
-        iTween.MoveTo(comp, move);
+        iTween.MoveTo(gameObject, move);
     }
     public void CastWater () {
         // ClampForever, set in Start, holds the final cast pose.

@@ -49,7 +49,7 @@ public class SupportCharacterLevel7_7 : MonoBehaviour
         animation.CrossFade("IrcaIdle2");
 
 		// Loaded by resource path each time. An empty or missing path makes the cast fail.
-		var exp2 = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Absorb1(maidenR)"), transform.position,Quaternion.identity);	
+		var absorb = InstanceManager.GetEntity().Inst((GameObject)Resources.Load("Preload/Absorb1(maidenR)"), transform.position,Quaternion.identity);	
 
     }
     public void Main () {

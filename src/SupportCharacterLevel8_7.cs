@@ -22,13 +22,12 @@ public class SupportCharacterLevel8_7 : MonoBehaviour
         animation.CrossFade("IrcaDamage", 0.5f);
 
         yield return new WaitForSeconds(goneDelay);
-        var destPos = gameObject;
         var setDest = new Hashtable();
         setDest.Add("position", goneVector);
         setDest.Add("time", 5.0f);
         setDest.Add("orienttopath", true);
         setDest.Add("easetype", iTween.EaseType.linear);
-        iTween.MoveTo(destPos, setDest);
+        iTween.MoveTo(gameObject, setDest);
 		animation.CrossFade("IrcaRide2", 0.5f);
     }
     public void Update () {

@@ -1,4 +1,4 @@
-// A tutorial gate that the ally flies to and the player passes through, rebuilt from its callers.
+// A tutorial gate that the ally flies to and the player passes through.
 using System;
 using UnityEngine;
 using Boo.Lang;

@@ -39,7 +39,7 @@ public class gf : MonoBehaviour
         int counter = 0;
         // The loop runs only while the boss object is active and has hp left; once either fails,
         // the final cast sequence below runs once.
-        while (((Component)boss).gameObject.active && boss.hp > 0)
+        while (boss.gameObject.active && boss.hp > 0)
         {
             // counter cycles 0..10 and each pass waits at least 0.1 s, so a new shot starts only
             // on every eleventh pass, after the cast waits of that pass.
@@ -50,7 +50,7 @@ public class gf : MonoBehaviour
                 GameObject shot =
                     InstanceManager.GetEntity().Inst(
                     castObject,
-                    ((Component)boss).gameObject.transform.position,
+                    boss.gameObject.transform.position,
                     transform.rotation);
                 // The shot is parented to this character so it rides along while charging for 1.7
                 // s before release.
@@ -59,11 +59,11 @@ public class gf : MonoBehaviour
                 yield return new WaitForSeconds(1.7f);
                 // The shot may have been deactivated while charging; only a still-active shot is
                 // detached and launched.
-                if ((bool)shot.active)
+                if (shot.active)
                 {
                     shot.transform.parent = null;
                     Vector3 delta =
-                        ((Component)boss).gameObject.transform.position - transform.position;
+                        boss.gameObject.transform.position - transform.position;
                     shot.transform.rotation = Quaternion.LookRotation(delta);
                     // Aimed from this character toward the boss at 100 units per second,
                     // recomputed at release time.
@@ -82,15 +82,15 @@ public class gf : MonoBehaviour
         animation.CrossFade("IrcaRideAndCast", 0.1f);
         yield return new WaitForSeconds(0.5f);
         InstanceManager.GetEntity().Inst(finalCast,
-            ((Component)boss).gameObject.transform.position, transform.rotation);
+            boss.gameObject.transform.position, transform.rotation);
         yield return new WaitForSeconds(0.5f);
         animation.CrossFade("IrcaRide");
-        GameObject exp2 = InstanceManager.GetEntity().Inst(
+        GameObject absorb = InstanceManager.GetEntity().Inst(
             (GameObject)Resources.Load("Preload/Absorb3(maidenY)"),
             transform.position,
             Quaternion.identity);
         // Parented so the absorb effect follows the character.
-        exp2.transform.parent = transform;
+        absorb.transform.parent = transform;
     }
 
     public virtual void Main()

@@ -24,8 +24,8 @@ public class roadMaker : MonoBehaviour
 	{
 		// Pre-makes road pieces as if they had been spawning for preMakeTime; each piece's
 		// animation is advanced to its age.
-		double i = makeInterval;
-		while(i < preMakeTime)
+		double age = makeInterval;
+		while(age < preMakeTime)
 		{
 			GameObject road = IM.Inst(roadPrefab);
 			road.transform.parent = transform;
@@ -35,9 +35,9 @@ public class roadMaker : MonoBehaviour
 				state.speed = (float)animationSpeed;
 				// With interval 0.5 and speed 1, the pieces start at 0.5, 1.0 and so on, up to
 				// 19.5 seconds in.
-				state.time = (float)(i * animationSpeed);
+				state.time = (float)(age * animationSpeed);
 			}
-			i += makeInterval;
+			age += makeInterval;
 		}
 	}
 	
