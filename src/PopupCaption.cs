@@ -70,10 +70,10 @@ public class PopupCaption : MonoBehaviour
             // Width grows at xScaleRate per second while x moves left by half that, so the caption
             // widens about its centre. At 512 per second, 256 to 512 wide takes 0.5 seconds.
             var widthInset = texture.pixelInset;
-            widthInset.width = texture.pixelInset.width + xScaleRate * Time.deltaTime;
+            widthInset.width += xScaleRate * Time.deltaTime;
             texture.pixelInset = widthInset;
             var xInset = texture.pixelInset;
-            xInset.x = texture.pixelInset.x - xScaleRate * Time.deltaTime * 0.5f;
+            xInset.x -= xScaleRate * Time.deltaTime * 0.5f;
             texture.pixelInset = xInset;
             // Past maxXscale the width is clamped and the shrink phase begins.
             if (texture.pixelInset.width > maxXscale) {
@@ -87,19 +87,19 @@ public class PopupCaption : MonoBehaviour
             // Shrinking mirrors growth about the centre; the height starts opening yWait seconds
             // after shrinking begins.
             var widthInset = texture.pixelInset;
-            widthInset.width = texture.pixelInset.width - xScaleRate * Time.deltaTime;
+            widthInset.width -= xScaleRate * Time.deltaTime;
             texture.pixelInset = widthInset;
             var xInset = texture.pixelInset;
-            xInset.x = texture.pixelInset.x + xScaleRate * Time.deltaTime * 0.5f;
+            xInset.x += xScaleRate * Time.deltaTime * 0.5f;
             texture.pixelInset = xInset;
             yWait -= Time.deltaTime;
             // Height grows at yScaleRate per second, centred, and is clamped to the target height.
             if (yWait < 0 && texture.pixelInset.height < originalInset.height) {
                 var heightInset = texture.pixelInset;
-                heightInset.height = texture.pixelInset.height + yScaleRate * Time.deltaTime;
+                heightInset.height += yScaleRate * Time.deltaTime;
                 texture.pixelInset = heightInset;
                 var yInset = texture.pixelInset;
-                yInset.y = texture.pixelInset.y - yScaleRate * Time.deltaTime * 0.5f;
+                yInset.y -= yScaleRate * Time.deltaTime * 0.5f;
                 texture.pixelInset = yInset;
                 if (texture.pixelInset.height > originalInset.height) {
                     var maxHeightInset = texture.pixelInset;

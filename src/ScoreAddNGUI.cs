@@ -75,7 +75,7 @@ public class ScoreAddNGUI : MonoBehaviour
     public virtual void Update()
     {
         var localPosition = transform.localPosition;
-        localPosition.y = transform.localPosition.y + 80 * Time.deltaTime;
+        localPosition.y += 80 * Time.deltaTime;
         transform.localPosition = localPosition;
     }
 
